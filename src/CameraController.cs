@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+
+public class CameraController : MonoBehaviour
+{
+	public static CameraController instance;
+
+	public Single positionFollowPlayer;
+
+	public Single positionStartFollowPlayer;
+
+	public Vector2 orthographicSizeMinMax;
+
+	public Vector2 positionFollowPlayerMinMax;
+
+	public Transform player;
+
+	public Animator animator;
+
+	private void Start()
+	{
+		instance = this;
+	}
+
+	private Boolean CheckStartFollow()
+	{
+		if (player.transform.position.x >= positionStartFollowPlayer)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	private void Update()
+	{
+		if (DesnecessauroController.instance.cameraFollow)
+		{
+			// The target zoom grows with the runner's speed: a velocity of 8 gives 8 * 0.25 + 3 =
+			// 5, which is then clamped to orthographicSizeMinMax.
+			Single num1 = Mathf.Lerp(Camera.main.orthographicSize, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
+			Camera.main.orthographicSize = (num1 >= this.orthographicSizeMinMax.x && num1 <= this.orthographicSizeMinMax.y) ? num1 : ((num1 < this.orthographicSizeMinMax.x) ? this.orthographicSizeMinMax.x : this.orthographicSizeMinMax.y);
+			// The follow offset aims at the same speed-based target but is clamped to its own
+			// range.
+			num1 = Mathf.Lerp(this.positionFollowPlayer, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
+			this.positionFollowPlayer = ((num1 >= this.positionFollowPlayerMinMax.x && num1 <= this.positionFollowPlayerMinMax.y) ? num1 : ((num1 < this.positionFollowPlayerMinMax.x) ? this.positionFollowPlayerMinMax.x : this.positionFollowPlayerMinMax.y));
+		}
+		// The camera stays still until the player passes positionStartFollowPlayer, then keeps z
+		// at -50.
+		if (CheckStartFollow())
+		{
+			transform.position = new Vector3(player.position.x + this.positionFollowPlayer, transform.position.y, -50f);
+		}
+	}
+}
