@@ -32,8 +32,8 @@ public class BackButtonGameplay : MonoBehaviour
 		{
 			if (NewPresent.instance != null && NewPresent.instance.isActiveAndEnabled)
 			{
-				// A non-daily present stays open on back.
-				if (NewPresent.instance.presentType == NewPresent.PresentType.DAILY)
+				// A code present (CODE_PRESENT) stays open on back.
+				if (NewPresent.instance.presentType == NewPresent.PresentsTypes.PRESENT)
 				{
 					NewPresent.instance.gameObject.GetComponent<Animator>().SetTrigger("Hide");
 					SoundManager.instance.PlaySoundFX(1);

@@ -120,18 +120,21 @@ public class DesnecessauroController : MonoBehaviour
 		{
 			EnablePowerUpMagnetic();
 			GameController.instance.totalPowerUpsPicked[0]++;
+			HUD.instance.ShowPowerUpTimer(0, GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[0]]);
 		}
 
 		else if(name.Equals("Double Coin"))
 		{
 			EnablePowerUpDoubleCoin();
 			GameController.instance.totalPowerUpsPicked[1]++;
+			HUD.instance.ShowPowerUpTimer(1, GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[1]]);
 		}
 
 		else if(name.Equals("Pudim"))
 		{
 			EnablePowerUpInvincibility();
 			GameController.instance.totalPowerUpsPicked[2]++;
+			HUD.instance.ShowPowerUpTimer(2, GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[2]]);
 		}
 	}
 

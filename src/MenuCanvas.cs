@@ -39,11 +39,11 @@ public class MenuCanvas : MonoBehaviour {
 								if(!exitGamePopupInScene){
 							
 									// Only the first open popup in this order is closed. An open
-									// NewPresent of any type other than Type1 still takes the key
+									// NewPresent of any type other than PRESENT still takes the key
 									// and plays the sound, but stays open.
 									if(NewPresent.instance!=null && NewPresent.instance.isActiveAndEnabled){
 										
-										if(NewPresent.instance.presentType==NewPresent.present.Type1){
+										if(NewPresent.instance.presentType==NewPresent.PresentsTypes.PRESENT){
 											NewPresent.instance.gameObject.GetComponent<Animator>().SetTrigger("Hide");
 										}
 
