@@ -1,0 +1,28 @@
+// The start: plays the engine's part (the host's part, no more). It loads the first scene, runs the
+// loop at 60 frames a second of game time and reads the player's commands, one a line.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Install();
+        SceneManager.LoadScene(Scenes.First);
+        Commands.Frames(3);
+        Console.WriteLine("Ready. Type a command (an empty 'help' lists them).");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            try
+            {
+                if (!Commands.Execute(line.Trim())) break;
+            }
+            catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is IndexOutOfRangeException || e is FormatException)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
+    }
+}
