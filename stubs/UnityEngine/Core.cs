@@ -296,7 +296,7 @@ namespace UnityEngine
                 bool native = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!native && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, Copy(f.GetValue(from), map));
                 }
@@ -321,7 +321,7 @@ namespace UnityEngine
                     return listCopy;
             }
             Type type = value.GetType();
-            if (type.IsValueType || !type.IsSerializable || type.Namespace?.StartsWith("System") == true) return value;
+            if (type.IsValueType || (type.Attributes & TypeAttributes.Serializable) == 0 || type.Namespace?.StartsWith("System") == true) return value;
             object copy = Activator.CreateInstance(type, true);
             CopyFields(value, copy, type, map);
             return copy;

@@ -42,7 +42,11 @@ namespace UnityEngine
         /// <summary>Drops every object, timer and queued call and reloads PlayerPrefs from disk, as a new start does.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToList()) go.destroyed = true;
+            foreach (GameObject go in objects.ToList())
+            {
+                go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear();
             pendingStarts.Clear(); pendingDestroys.Clear(); keysUp.Clear(); OpenedUrls.Clear(); Exceptions.Clear();
             touches = new Touch[0];
@@ -65,6 +69,13 @@ namespace UnityEngine
 
         /// <summary>Sets the touches of the next frame.</summary>
         public static void SetTouches(params Touch[] next) => touches = next;
+
+        /// <summary>Sets the device's screen size.</summary>
+        public static void SetScreen(int width, int height)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
 
         /// <summary>Releases a key in the next frame.</summary>
         public static void ReleaseKey(KeyCode key) => keysUp.Add(key);
@@ -212,7 +223,7 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        internal static List<GameObject> Subtree(GameObject root)
+        public static List<GameObject> Subtree(GameObject root)
         {
             var list = new List<GameObject> { root };
             for (int i = 0; i < list.Count; i++)
