@@ -39,7 +39,11 @@ public static class Scenes
     static GameObject Obj(string name, Transform parent = null, bool active = true, string tag = null)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent);
+            go.transform.localPosition = new Vector3(0, 0);
+        }
         if (tag != null) go.tag = tag;
         go.SetActive(active);
         return go;

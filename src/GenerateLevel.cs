@@ -877,8 +877,7 @@ public class GenerateLevel : MonoBehaviour
 
     void SpawnWallMovie()
     {
-        // Only scenery 3 reschedules the wall; ChangeScenery starts it when entering scenery 1,
-        // and a wall started there stops after one call.
+        // Only scenery 3 reschedules the wall; ChangeScenery starts it when entering scenery 3.
         if (currentScenery == 3) // Muro do Zoo
         {
             wallMovie.SetActive(false);
@@ -927,7 +926,7 @@ public class GenerateLevel : MonoBehaviour
 
         SpawnAllScenery();
 
-        if (currentScenery == 1)
+        if (currentScenery == 3)
         {
             Invoke("SpawnWallMovie", Random.Range(5f, 10f));
         }
