@@ -227,7 +227,7 @@ public static class Scenes
         var mainMenu = Add<MainMenu>("Main Menu");
         mainMenu.alertWindowPrefab = AlertPrefab();
         Fill(mainMenu);
-        Fill(Add<MainBackground>("Main Background"));
+        Fill(Add<MainBackground>("Main Background")).logoText.gameObject.AddComponent<Gradient>();
         Fill(Add<OptionsCollapse>("Options Collapse"));
 
         var loading = Add<LoadingPopup>("Loading Popup");
@@ -402,7 +402,7 @@ public static class Scenes
         table.tag = "Table";
         var tableScript = table.AddComponent<Table>();
         tableScript.rb = Body(table, RigidbodyType2D.Dynamic);
-        tableScript.boxCollider2D = Box(table, 3, 1, true);
+        tableScript.boxCollider2D = Box(table, 3, 1, false);
         runner.prefabTable = table;
         cameraController.player = player.transform;
 
@@ -437,7 +437,7 @@ public static class Scenes
             scenery.shortItemsPrefab = new[] { Item("Short Item " + s, 1, 1, itemCoins) };
             scenery.groundWalkLength = 8;
             scenery.tallLength = scenery.mediumLength = scenery.shortLength = 3;
-            scenery.timeSpawnGroundWalk = 0.1f;
+            scenery.timeSpawnGroundWalk = 0.05f;
             scenery.xIncreaseGroundWalk = 10;
             scenery.positionCameraDisableGameObjects = new float[] { 25 };
             scenery.positionSpawnY = new[] { -4f, -4f, 0f, 0f };
@@ -447,7 +447,7 @@ public static class Scenes
         var boss = Add<BossController>("Coitadossauro", cameraObject.transform, false);
         boss.transform.localPosition = new Vector3(8, 0);
         boss.animator = boss.gameObject.AddComponent<Animator>();
-        Box(boss.gameObject, 2, 3, true);
+        Box(boss.gameObject, 2, 6, true);
         boss.obstacles = new List<ObstaclesBoss>();
         GameObject bossObstacle = Prefab("Boss Obstacle");
         bossObstacle.tag = "Obstacle Boss";
