@@ -354,7 +354,7 @@ public static class Scenes
         cameraController.positionFollowPlayer = 6;
         cameraController.orthographicSizeMinMax = new Vector2(5, 9);
         cameraController.positionFollowPlayerMinMax = new Vector2(5, 9);
-        Box(Obj("Collider Disable", cameraObject.transform, true, "Collider Disable"), 1, 40, true).transform.localPosition = new Vector3(-20, 0);
+        Box(Obj("Collider Disable", cameraObject.transform, true, "Collider Disable"), 6, 40, true).transform.localPosition = new Vector3(-23, 0);
 
         var game = Add<GameController>("GameController");
         game.timeWaitPowerUpRun = 5;
@@ -436,7 +436,7 @@ public static class Scenes
             scenery.mediumItemsPrefab = new[] { Item("Medium Item " + s, 2, 2, itemCoins) };
             scenery.shortItemsPrefab = new[] { Item("Short Item " + s, 1, 1, itemCoins) };
             scenery.groundWalkLength = 8;
-            scenery.tallLength = scenery.mediumLength = scenery.shortLength = 3;
+            scenery.tallLength = scenery.mediumLength = scenery.shortLength = 6;
             scenery.timeSpawnGroundWalk = 0.05f;
             scenery.xIncreaseGroundWalk = 10;
             scenery.positionCameraDisableGameObjects = new float[] { 25 };

@@ -349,7 +349,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => Engine.inFixedStep ? fixedDeltaTime : Engine.scaledDelta;
-        public static float unscaledDeltaTime => Engine.unscaledDelta;
+        /// <summary>Inside FixedUpdate, the unscaled length of the fixed step.</summary>
+        public static float unscaledDeltaTime => Engine.inFixedStep ? fixedDeltaTime / timeScale : Engine.unscaledDelta;
         public static float time => Engine.time;
         public static float timeSinceLevelLoad => Engine.levelTime;
         public static float realtimeSinceStartup => Engine.realtime;
