@@ -5,14 +5,6 @@ using Xunit;
 
 public class BossTests : GameTest
 {
-    static DesnecessauroController Runner => DesnecessauroController.instance;
-
-    static void WaitFor(Func<bool> condition, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !condition(); i++) Commands.Frames(1);
-        Assert.True(condition());
-    }
-
     static void StartBossRun()
     {
         StartGame();

@@ -46,6 +46,28 @@ public abstract class GameTest
     protected static T Find<T>(string parent, string child) =>
         Engine.Subtree(Engine.FindAny(parent)).First(o => o.name == child).GetComponent<T>();
 
+    protected static DesnecessauroController Runner => DesnecessauroController.instance;
+
+    protected static void WaitFor(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Commands.Frames(1);
+        Assert.True(condition());
+    }
+
+    /// <summary>Puts an object of the level ahead of the runner, at its own height or the one given.</summary>
+    protected static GameObject PlaceAhead(GameObject go, float distance, float? y = null)
+    {
+        Engine.Run(() =>
+        {
+            go.transform.position = new Vector3(Runner.transform.position.x + distance, y ?? go.transform.position.y);
+            go.SetActive(true);
+        });
+        return go;
+    }
+
+    /// <summary>A free short obstacle of the current scenery's pool.</summary>
+    protected static GameObject Obstacle() => GenerateLevel.instance.scenery[GenerateLevel.instance.currentScenery].shortItems.First(i => !i.gameObject.activeSelf).gameObject;
+
     /// <summary>From the menu's play button to the intro's events, with the tutorial already done.</summary>
     protected static void StartRun()
     {

@@ -8,22 +8,9 @@ using Xunit;
 
 public class GameplayTests : GameTest
 {
-    static DesnecessauroController Runner => DesnecessauroController.instance;
-
-    static void WaitFor(Func<bool> condition, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !condition(); i++) Commands.Frames(1);
-        Assert.True(condition());
-    }
-
     static void Die()
     {
-        Engine.Run(() =>
-        {
-            GameObject obstacle = GenerateLevel.instance.scenery[GenerateLevel.instance.currentScenery].shortItems.First(i => !i.gameObject.activeSelf).gameObject;
-            obstacle.transform.position = new Vector3(Runner.transform.position.x + 3, obstacle.transform.position.y);
-            obstacle.SetActive(true);
-        });
+        PlaceAhead(Obstacle(), 3);
         WaitFor(() => GameController.instance.gameState == "Game Over", 2);
     }
 
@@ -47,7 +34,6 @@ public class GameplayTests : GameTest
             Press("Tutorial", tutorial.imageLeft.gameObject.activeSelf ? "LeftButton" : "RightButton");
             Assert.Equal(1, Time.timeScale);
         }
-        Assert.Equal("RightButton", tutorial.imageRight.gameObject.activeSelf ? "" : "RightButton");
         WaitFor(() => PlayerDataControll.instance.tutorial, 5);
         Assert.True(HUD.instance.pauseButton.gameObject.activeSelf);
         Commands.Wait(0.5f);

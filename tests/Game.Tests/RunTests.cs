@@ -7,20 +7,6 @@ using Xunit;
 
 public class RunTests : GameTest
 {
-    static DesnecessauroController Runner => DesnecessauroController.instance;
-
-    static GameObject PlaceAhead(GameObject go, float distance, float? y = null)
-    {
-        Engine.Run(() =>
-        {
-            go.transform.position = new Vector3(Runner.transform.position.x + distance, y ?? go.transform.position.y);
-            go.SetActive(true);
-        });
-        return go;
-    }
-
-    static GameObject Obstacle() => GenerateLevel.instance.scenery[GenerateLevel.instance.currentScenery].shortItems.First(i => !i.gameObject.activeSelf).gameObject;
-
     static bool Triggered(GameObject go, string trigger) => go.GetComponent<Animator>().triggers.Contains(trigger);
 
     [Fact]
