@@ -125,7 +125,7 @@ public static class Scenes
     }
 
     /// <summary>The present: a container whose child holds NewPresent, laid out as the script reads it.</summary>
-    public static GameObject PresentPrefab()
+    static GameObject PresentPrefab()
     {
         GameObject root = Prefab("Present");
         var present = Add<NewPresent>("NewPresent", root.transform);

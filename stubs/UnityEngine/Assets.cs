@@ -93,13 +93,13 @@ namespace UnityEngine
         public void Play() => isPlaying = clip != null;
     }
 
-    /// <summary>Kept in a JSON file: UNITY_PLAYERPREFS names it, else a per-user default.</summary>
+    /// <summary>Kept in playerprefs.json under the folder UNITY_PLAYERPREFS_DIR names, else a per-user default.</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, JsonElement> values;
 
-        static string FilePath => Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") is string p && p != ""
-            ? p : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin", "playerprefs.json");
+        static string FilePath => Path.Combine(Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_DIR") is string dir && dir != ""
+            ? dir : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin"), "playerprefs.json");
 
         static Dictionary<string, JsonElement> Values => values ??= File.Exists(FilePath)
             ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) : new Dictionary<string, JsonElement>();
@@ -122,7 +122,7 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
     }

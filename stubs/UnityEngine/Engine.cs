@@ -354,7 +354,6 @@ namespace UnityEngine
         public static float time => Engine.time;
         public static float timeSinceLevelLoad => Engine.levelTime;
         public static float realtimeSinceStartup => Engine.realtime;
-        public static int frameCount => Engine.frame;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -363,10 +362,9 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -420,7 +418,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Application.Log(message?.ToString() ?? "Null", "", LogType.Log);
-        public static void LogWarning(object message) => Application.Log(message?.ToString() ?? "Null", "", LogType.Warning);
         public static void LogError(object message) => Application.Log(message?.ToString() ?? "Null", "", LogType.Error);
         public static void LogException(Exception e) => Application.Log(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception);
         public static void Break() => Log("Debug.Break");
@@ -429,7 +426,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1 : 0;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

@@ -25,6 +25,8 @@ public class RunTests : GameTest
         Assert.Equal(6, (int)GameController.instance.coins);
         Assert.Equal("x 006", HUD.instance.coins.text);
 
+        Scenery scenery = GenerateLevel.instance.scenery[0];
+        WaitFor(() => scenery.shortItems.Concat(scenery.mediumItems).Any(i => i.gameObject.activeSelf && i.transform.position.x > Camera.main.transform.position.x), 6);
         PlaceAhead(Obstacle(), 3);
         Commands.Wait(1);
         Assert.Equal("Game Over", GameController.instance.gameState);
