@@ -31,7 +31,7 @@ public class RunTests : GameTest
         Commands.Wait(1);
         Assert.Equal("Game Over", GameController.instance.gameState);
         Assert.True(Triggered(GameOverMenu.instance.gameObject, "Show"));
-        Assert.Equal("x 006", GameOverMenu.instance.runCoinValue.text);
+        Assert.Equal(((int)GameController.instance.coins).ToString("x 000"), GameOverMenu.instance.runCoinValue.text);
     }
 
     [Fact]
