@@ -568,7 +568,7 @@ public static class Scenes
         level.lengthSpawnCoins = new[] { 3f, 5f };
         level.groupCoins = new List<GameObject>();
         level.prefabGroupCoins = new[] { CoinGroup("Coin Group A", 3, -2.6f), CoinGroup("Coin Group B", 5, -2.6f) };
-        level.positionYSpawnLaserBall = new[] { -2.6f, 0f };
+        level.positionYSpawnLaserBall = new[] { -2.6f, -1.4f };
         level.timeSpawnPowerUps = new[] { 20f, 40f };
         level.powerUps = powerUps.ToList();
         level.prefabPowerBall = powerBalls;

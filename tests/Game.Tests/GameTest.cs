@@ -51,7 +51,7 @@ public abstract class GameTest
     protected static void WaitFor(Func<bool> condition, float seconds)
     {
         for (int i = 0; i < seconds * 60 && !condition(); i++) Commands.Frames(1);
-        Assert.True(condition());
+        Assert.True(condition(), $"state {GameController.instance?.gameState} x {Runner?.transform.position.x} y {Runner?.transform.position.y} v {Runner?.velocity} inv {GameController.instance?.invincibility}/{GameController.instance?.invincibilityTemp} dash {Runner?.dashAux} scenery {GenerateLevel.instance?.currentScenery} laser {HUD.instance?.laserBarSize}");
     }
 
     /// <summary>Puts an object of the level ahead of the runner, at its own height or the one given.</summary>
@@ -65,8 +65,8 @@ public abstract class GameTest
         return go;
     }
 
-    /// <summary>A free short obstacle of the current scenery's pool.</summary>
-    protected static GameObject Obstacle() => GenerateLevel.instance.scenery[GenerateLevel.instance.currentScenery].shortItems.First(i => !i.gameObject.activeSelf).gameObject;
+    /// <summary>A free short obstacle of the current scenery's pool, not the one the level will place next.</summary>
+    protected static GameObject Obstacle() => GenerateLevel.instance.scenery[GenerateLevel.instance.currentScenery].shortItems.First(i => !i.gameObject.activeSelf && i != GenerateLevel.instance.nextObjectSpawn).gameObject;
 
     /// <summary>From the menu's play button to the intro's events, with the tutorial already done.</summary>
     protected static void StartRun()

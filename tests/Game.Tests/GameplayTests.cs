@@ -10,6 +10,8 @@ public class GameplayTests : GameTest
 {
     static void Die()
     {
+        // A scenery change on the way would put the obstacle away with its scenery.
+        WaitFor(() => !GenerateLevel.instance.transitionInScene, 10);
         PlaceAhead(Obstacle(), 3);
         WaitFor(() => GameController.instance.gameState == "Game Over", 2);
     }
