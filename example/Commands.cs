@@ -51,7 +51,11 @@ public static class Commands
                     .Where(m => m.Name == method && m.GetParameters().Length == count).Select(m => (c, m))).FirstOrDefault();
             if (found.m == null) throw new ArgumentException(objectName + " has no method " + method);
             object[] args = count == 0 ? new object[0] : new[] { Convert(argument, found.m.GetParameters()[0].ParameterType) };
-            Engine.Run(() => Engine.Send(found.c, method, args));
+            Engine.Run(() =>
+            {
+                try { found.m.Invoke(found.c, args); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            });
         }
         Frames(1);
     }

@@ -37,7 +37,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         public static bool EchoLog { get; set; } = true;
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static readonly List<Exception> Exceptions = new List<Exception>();
 
         /// <summary>Drops every object, timer and queued call and reloads PlayerPrefs from disk, as a new start does.</summary>
         public static void Reset()
@@ -48,7 +47,7 @@ namespace UnityEngine
                 go.components.ForEach(c => c.destroyed = true);
             }
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear();
-            pendingStarts.Clear(); pendingDestroys.Clear(); keysUp.Clear(); OpenedUrls.Clear(); Exceptions.Clear();
+            pendingStarts.Clear(); pendingDestroys.Clear(); keysUp.Clear(); OpenedUrls.Clear();
             touches = new Touch[0];
             time = unscaledDelta = scaledDelta = realtime = levelTime = fixedAccumulator = 0;
             frame = 0;
@@ -172,7 +171,7 @@ namespace UnityEngine
             c.lastFrame = frame;
             bool more;
             try { more = c.routine.MoveNext(); }
-            catch (Exception e) { Report(e); more = false; }
+            catch (Exception e) { Debug.LogException(e); more = false; }
             if (!more) { c.done = true; coroutines.Remove(c); return; }
             c.endOfFrame = c.routine.Current is WaitForEndOfFrame;
             c.resumeAt = c.routine.Current is WaitForSeconds w ? time + w.seconds : 0;
@@ -279,13 +278,7 @@ namespace UnityEngine
             }
             if (info == null) return;
             try { info.Invoke(target, args); }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
-        }
-
-        internal static void Report(Exception e)
-        {
-            Exceptions.Add(e);
-            Debug.LogException(e);
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
         static void LoadPendingScene()
