@@ -85,7 +85,8 @@ public static class Commands
         if (MobileNativeDialog.Current != null) lines.Add("dialog: " + MobileNativeDialog.Current.Title + " - " + MobileNativeDialog.Current.Message);
         foreach (GameObject go in Engine.All.Where(o => o.activeInHierarchy))
             foreach (Text text in go.GetComponents<Text>().Where(t => t.text != ""))
-                lines.Add("  " + go.name + ": " + text.text);
+                lines.Add("  " + go.name + ": " + text.text + (go.GetComponent<BaseMeshEffect>() != null && text.mesh.Count == 4
+                    ? $" [corners {text.mesh[0].color} {text.mesh[1].color} {text.mesh[2].color} {text.mesh[3].color}]" : ""));
         return string.Join(Environment.NewLine, lines);
     }
 
@@ -102,9 +103,11 @@ public static class Commands
             case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
             case "answer": Answer(words[1] == "yes"); break;
             case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+            case "push": Engine.Run(() => Firebase.Messaging.FirebaseMessaging.Deliver(new Firebase.Messaging.FirebaseMessage { Notification = new Firebase.Messaging.FirebaseNotification { Title = words[1], Body = words[2] }, From = "host" })); break;
+            case "token": Engine.Run(() => Firebase.Messaging.FirebaseMessaging.DeliverToken(words[1])); break;
             case "show": Console.WriteLine(Show()); break;
             case "quit": return false;
-            default: Console.WriteLine("commands: tap left|right, back, press <object> <method> [argument], type <object> <text>, answer yes|no, wait <seconds>, show, quit"); break;
+            default: Console.WriteLine("commands: tap left|right, back, press <object> <method> [argument], type <object> <text>, answer yes|no, wait <seconds>, push <title> <body>, token <token>, show, quit"); break;
         }
         return !Engine.QuitRequested;
     }

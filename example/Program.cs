@@ -11,7 +11,7 @@ public static class Program
         Scenes.Install();
         SceneManager.LoadScene(Scenes.First);
         Commands.Frames(3);
-        Console.WriteLine("Ready. Type a command (an empty 'help' lists them).");
+        Console.WriteLine("Ready. Type a command ('help' lists them).");
         string line;
         while ((line = Console.ReadLine()) != null)
         {

@@ -227,7 +227,9 @@ public static class Scenes
         var mainMenu = Add<MainMenu>("Main Menu");
         mainMenu.alertWindowPrefab = AlertPrefab();
         Fill(mainMenu);
-        Fill(Add<MainBackground>("Main Background")).logoText.gameObject.AddComponent<Gradient>();
+        Text logo = Fill(Add<MainBackground>("Main Background")).logoText;
+        logo.rectTransform.sizeDelta = new Vector2(400, 100);
+        logo.gameObject.AddComponent<Gradient>();
         Fill(Add<OptionsCollapse>("Options Collapse"));
 
         var loading = Add<LoadingPopup>("Loading Popup");

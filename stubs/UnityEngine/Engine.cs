@@ -118,6 +118,8 @@ namespace UnityEngine
             RunCoroutines(false);
             scheduler.Drain();
             RunCoroutines(true);
+            foreach (UI.Graphic graphic in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<UI.Graphic>()).ToList())
+                if (graphic.dirty && graphic.live) graphic.Rebuild();
             foreach (var d in pendingDestroys.Where(d => d.at <= time).ToList())
             {
                 pendingDestroys.Remove(d);

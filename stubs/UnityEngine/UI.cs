@@ -15,14 +15,36 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        public Color color { get; set; } = Color.white;
+        Color colorField = Color.white;
+        [System.NonSerialized] internal bool dirty = true;
+
+        public Color color { get => colorField; set { colorField = value; SetVerticesDirty(); } }
         public Material material { get; set; }
         public RectTransform rectTransform => (RectTransform)transform;
+
+        /// <summary>The quad last built for the graphic after its mesh effects: bottom-left, top-left, top-right, bottom-right.</summary>
+        public List<UIVertex> mesh { get; } = new List<UIVertex>();
+
+        public void SetVerticesDirty() => dirty = true;
+
+        /// <summary>Builds the graphic's quad in its colour and lets each mesh effect on the object modify it.</summary>
+        internal void Rebuild()
+        {
+            dirty = false;
+            var helper = new VertexHelper();
+            Vector2 size = rectTransform.sizeDelta;
+            foreach (Vector2 corner in new[] { new Vector2(0, 0), new Vector2(0, size.y), new Vector2(size.x, size.y), new Vector2(size.x, 0) })
+                helper.AddVert(new UIVertex { position = corner, color = color });
+            foreach (BaseMeshEffect effect in gameObject.GetComponents<BaseMeshEffect>())
+                if (effect.isActiveAndEnabled) effect.ModifyMesh(helper);
+            helper.GetUIVertexStream(mesh);
+        }
     }
 
     public class Text : Graphic
     {
-        public string text { get; set; } = "";
+        string textField = "";
+        public string text { get => textField; set { textField = value; SetVerticesDirty(); } }
         public int fontSize { get; set; } = 14;
     }
 

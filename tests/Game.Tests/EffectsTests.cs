@@ -50,26 +50,20 @@ public class EffectsTests : GameTest
     }
 
     [Theory]
-    [InlineData(Gradient.Type.Vertical, 0f, 0, 255)]
-    [InlineData(Gradient.Type.Vertical, 0.5f, 0, 127)]
-    [InlineData(Gradient.Type.Horizontal, 0f, 0, 0)]
-    public void TheGradientBlendsFromEndToStartColour(Gradient.Type type, float offset, byte bottomLeft, byte topLeft)
+    [InlineData(Gradient.Type.Vertical, 0f, 0, 255, 255)]
+    [InlineData(Gradient.Type.Vertical, 0.5f, 0, 127, 127)]
+    [InlineData(Gradient.Type.Horizontal, 0f, 0, 0, 255)]
+    public void TheGradientBlendsTheTextFromEndToStartColour(Gradient.Type type, float offset, byte bottomLeft, byte topLeft, byte topRight)
     {
         StartGame();
-        var gradient = Find<MainBackground>("Main Background").logoText.GetComponent<Gradient>();
+        Text logo = Find<MainBackground>("Main Background").logoText;
+        Assert.Equal(new byte[] { 0, 255, 255, 0 }, logo.mesh.Select(v => v.color.r));
+        var gradient = logo.GetComponent<Gradient>();
         gradient.GradientType = type;
         gradient.Offset = offset;
-        var mesh = new VertexHelper();
-        foreach (var (x, y) in new[] { (0f, 0f), (0f, 10f), (20f, 10f), (20f, 0f) })
-            mesh.AddVert(new UIVertex { position = new Vector3(x, y), color = new Color32(9, 9, 9, 9) });
-        gradient.ModifyMesh(mesh);
-        var vertex = new UIVertex();
-        mesh.PopulateUIVertex(ref vertex, 0);
-        Assert.Equal(bottomLeft, vertex.color.r);
-        mesh.PopulateUIVertex(ref vertex, 1);
-        Assert.Equal(topLeft, vertex.color.r);
-        mesh.PopulateUIVertex(ref vertex, 2);
-        Assert.Equal(type == Gradient.Type.Vertical ? topLeft : 255 - (int)(offset * 255), vertex.color.r);
+        logo.SetVerticesDirty();
+        Commands.Frames(1);
+        Assert.Equal(new[] { bottomLeft, topLeft, topRight }, logo.mesh.Take(3).Select(v => v.color.r));
     }
 
     [Fact]
