@@ -88,9 +88,10 @@ namespace UnityEngine
 
         /// <summary>Finds a live object by name, active or not, scene objects first.</summary>
         public static GameObject FindAny(string name) =>
-            objects.Where(o => o.name == name && !o.asset).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+            All.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
 
-        public static IEnumerable<GameObject> All => objects.Where(o => !o.asset && !o.destroyed).ToList();
+        /// <summary>Every live scene object, prefabs left out.</summary>
+        public static IEnumerable<GameObject> All => objects.Where(o => !o.transform.root.gameObject.asset && !o.destroyed).ToList();
 
         static void Frame(float seconds)
         {
