@@ -6,7 +6,9 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Firebase.Messaging;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.UI;
 
 public static class Commands
@@ -65,7 +67,8 @@ public static class Commands
 
     public static void Type(string objectName, string text)
     {
-        Engine.FindAny(objectName).GetComponentInChildren<InputField>(true).text = text;
+        GameObject go = Engine.FindAny(objectName) ?? throw new ArgumentException("no object named " + objectName);
+        (go.GetComponentInChildren<InputField>(true) ?? throw new ArgumentException(objectName + " has no input field")).text = text;
         Frames(1);
     }
 
@@ -76,17 +79,54 @@ public static class Commands
         Frames(1);
     }
 
-    /// <summary>The texts on screen, and the run's distance, coins and state.</summary>
+    /// <summary>A push message; each key=value after the body is its data, but from=, which names its sender.</summary>
+    public static void Push(string title, string body, IEnumerable<string> pairs)
+    {
+        var message = new FirebaseMessage { Notification = new FirebaseNotification { Title = title, Body = body }, From = "host" };
+        foreach (string pair in pairs)
+        {
+            int equals = pair.IndexOf('=');
+            if (equals < 1) throw new ArgumentException("not key=value: " + pair);
+            if (pair.StartsWith("from=")) message.From = pair.Substring(equals + 1);
+            else message.Data[pair.Substring(0, equals)] = pair.Substring(equals + 1);
+        }
+        Engine.Run(() => FirebaseMessaging.Deliver(message));
+    }
+
+    /// <summary>
+    /// The texts on screen, the run's distance, coins and state, the playing sounds, the mixer, the
+    /// triggers set on active animators since the last show and the fill of active filled images.
+    /// </summary>
     public static string Show()
     {
         var lines = new List<string> { "scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name };
         if (GameController.instance != null)
             lines.Add($"run: {GameController.instance.gameState}, distance {(int)GameController.instance.distance} m, coins {GameController.instance.coins}, diamonds {GameController.instance.diamonds}");
         if (MobileNativeDialog.Current != null) lines.Add("dialog: " + MobileNativeDialog.Current.Title + " - " + MobileNativeDialog.Current.Message);
+        AudioMixer mixer = SoundManager.instance?.masterAudioMixer;
+        if (mixer != null)
+            lines.Add("mixer: " + string.Join(", ", Scenes.GroupVolumes.Values.Select(v => mixer.GetFloat(v, out float db) ? $"{v} {db:0.0} dB" : v + " unset"))
+                + ", snapshot " + (mixer.activeSnapshot?.name ?? "none"));
         foreach (GameObject go in Engine.All.Where(o => o.activeInHierarchy))
+        {
             foreach (Text text in go.GetComponents<Text>().Where(t => t.text != ""))
                 lines.Add("  " + go.name + ": " + text.text + (go.GetComponent<BaseMeshEffect>() != null && text.mesh.Count == 4
                     ? $" [corners {text.mesh[0].color} {text.mesh[1].color} {text.mesh[2].color} {text.mesh[3].color}]" : ""));
+            foreach (AudioSource source in go.GetComponents<AudioSource>().Where(s => s.isPlaying))
+            {
+                AudioMixerGroup group = source.outputAudioMixerGroup;
+                bool muted = group != null && group.audioMixer.GetFloat(Scenes.GroupVolumes[group.name], out float db) && db <= -80;
+                lines.Add($"  {go.name}: playing {source.clip.name}, volume {source.volume:0.00}" + (muted ? ", muted" : ""));
+            }
+            foreach (Animator animator in go.GetComponents<Animator>().Where(a => a.triggers.Count > 0))
+                lines.Add("  " + go.name + ": triggers " + string.Join(", ", animator.triggers));
+            foreach (Image image in go.GetComponents<Image>().Where(i => i.type == Image.Type.Filled))
+                lines.Add($"  {go.name}: fill {image.fillAmount:0.00}");
+            if (HUD.instance != null && go == HUD.instance.laserBar.gameObject)
+                lines.Add($"  {go.name}: fill {HUD.instance.laserBarSize:0.00}");
+        }
+        foreach (GameObject go in Engine.All)
+            foreach (Animator animator in go.GetComponents<Animator>()) animator.triggers.Clear();
         return string.Join(Environment.NewLine, lines);
     }
 
@@ -103,11 +143,11 @@ public static class Commands
             case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
             case "answer": Answer(words[1] == "yes"); break;
             case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-            case "push": Engine.Run(() => Firebase.Messaging.FirebaseMessaging.Deliver(new Firebase.Messaging.FirebaseMessage { Notification = new Firebase.Messaging.FirebaseNotification { Title = words[1], Body = words[2] }, From = "host" })); break;
-            case "token": Engine.Run(() => Firebase.Messaging.FirebaseMessaging.DeliverToken(words[1])); break;
+            case "push": Push(words[1], words[2], words.Skip(3)); break;
+            case "token": Engine.Run(() => FirebaseMessaging.DeliverToken(words[1])); break;
             case "show": Console.WriteLine(Show()); break;
             case "quit": return false;
-            default: Console.WriteLine("commands: tap left|right, back, press <object> <method> [argument], type <object> <text>, answer yes|no, wait <seconds>, push <title> <body>, token <token>, show, quit"); break;
+            default: Console.WriteLine("commands: tap left|right, back, press <object> <method> [argument], type <object> <text>, answer yes|no, wait <seconds>, push <title> <body> [key=value ...], token <token>, show, quit"); break;
         }
         return !Engine.QuitRequested;
     }

@@ -9,6 +9,11 @@ public static class Program
     public static void Main()
     {
         Scenes.Install();
+        if (Environment.GetEnvironmentVariable("SCREEN_SIZE") is string size && size != "")
+        {
+            string[] sides = size.Split('x');
+            Engine.SetScreen(int.Parse(sides[0]), int.Parse(sides[1]));
+        }
         SceneManager.LoadScene(Scenes.First);
         Commands.Frames(3);
         Console.WriteLine("Ready. Type a command ('help' lists them).");

@@ -20,6 +20,12 @@ public static class Scenes
     static readonly AudioMixerSnapshot defaultSnapshot = new AudioMixerSnapshot { name = "Default", audioMixer = mixer };
     static readonly AudioMixerSnapshot pausedSnapshot = new AudioMixerSnapshot { name = "Paused", audioMixer = mixer };
 
+    /// <summary>The mixer's groups and the exposed volume of each, as the mixer asset routes them.</summary>
+    public static readonly Dictionary<string, string> GroupVolumes = new Dictionary<string, string>
+    {
+        { "Music", "musicVolume" }, { "Voices", "voicesVolume" }, { "Sound FX", "soundFXVolume" }
+    };
+
     /// <summary>Creates each scene's objects when the engine loads it.</summary>
     public static void Install()
     {
@@ -112,6 +118,16 @@ public static class Scenes
         return component;
     }
 
+    /// <summary>Gives the named component fields their placeholder under the given parent, as Fill does under the component.</summary>
+    static void FillUnder(Component component, Transform parent, params string[] fields)
+    {
+        foreach (string name in fields)
+        {
+            FieldInfo f = component.GetType().GetField(name);
+            f.SetValue(component, Obj(name, parent).AddComponent(f.FieldType));
+        }
+    }
+
     // ---------------------------------------------------------------- prefabs
 
     static GameObject AlertPrefab()
@@ -168,13 +184,16 @@ public static class Scenes
 
     static void BuildFirst()
     {
-        Add<PlayerDataControll>("PlayerDataControll");
+        Add<PlayerDataControll>("PlayerDataControll").isBeta = Environment.GetEnvironmentVariable("BETA_BUILD") == "1";
         Add<MultipleLanguageDatabase>("MultipleLanguageDatabase");
 
         var sound = Add<SoundManager>("SoundManager");
         sound.masterAudioMixer = mixer;
         sound.backgroundMusicAudioSource = sound.gameObject.AddComponent<AudioSource>();
+        sound.backgroundMusicAudioSource.loop = true;
+        sound.backgroundMusicAudioSource.outputAudioMixerGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
         sound.voicesAudioSource = Add<AudioSource>("Voices", sound.transform);
+        sound.voicesAudioSource.outputAudioMixerGroup = new AudioMixerGroup { name = "Voices", audioMixer = mixer };
         sound.musicsClips = Clips(typeof(SoundManager.MusicClipsType), 90);
         sound.voiceClips = Clips(typeof(SoundManager.VoiceClipsType), 2);
         sound.soundFXClips = Clips(typeof(SoundManager.FXClipsType), 0.5f);
@@ -268,6 +287,8 @@ public static class Scenes
         outfit.presentButton = WithTexts(Obj("Present Button", outfit.transform), "Text");
         outfit.outfitAnimator = Add<Animator>("Outfit Animation", outfit.transform);
         outfit.outfitAnimator.gameObject.AddComponent<Image>();
+        outfit.creatorFrame = Obj("creatorFrame", outfit.transform);
+        FillUnder(outfit, outfit.creatorFrame.transform, "creatorText", "creatorIcon");
         outfit.creators = new[] { new OutfitModal.Creator { outfitId = 4, creatorText = "o criador do Magossauro", icon = new Sprite { name = "Creator" }, website = "https://example.org/magossauro" } };
         Fill(outfit);
 
@@ -462,6 +483,8 @@ public static class Scenes
         boss.timeDropObstacle = new[] { 1.5f, 3f };
         boss.forceDrop = new float[] { 300, 400, 500, 600 };
         boss.gravity = new[] { 1f, 1.5f };
+        obstacle.force = boss.forceDrop;
+        obstacle.gravity = boss.gravity;
         boss.dropPosition = Obj("Drop Position", boss.transform).transform;
         boss.dropPosition.localPosition = new Vector3(0, 2);
         GameObject gift = Prefab("Gift");
@@ -530,6 +553,7 @@ public static class Scenes
         hud.powerUpTimer = Add<Image>("Power Up Timer", hud.transform, false);
         hud.powerUpTimer.gameObject.AddComponent<Animator>();
         hud.powerUpTimerBar = Add<Image>("Bar", hud.powerUpTimer.transform);
+        hud.powerUpTimerBar.type = Image.Type.Filled;
         hud.diamonds = Add<Text>("Value", Obj("Diamonds", hud.transform, false).transform);
         hud.animatorTutorial = Add<Animator>("Tutorial Hint", hud.transform);
         Fill(hud);
@@ -537,7 +561,7 @@ public static class Scenes
         var gameOverMenu = Add<GameOverMenu>("Game Over Menu");
         gameOverMenu.gameObject.AddComponent<Animator>();
         Obj("Background", gameOverMenu.transform);
-        Obj("Revive", gameOverMenu.transform, false);
+        Transform revive = Obj("Revive", gameOverMenu.transform, false).transform;
         var gameOver = Add<GameOver>("Game Over", gameOverMenu.transform, false);
         gameOver.leaderboardPlayersList = Obj("Leaderboard", gameOver.transform);
         for (int i = 0; i < 6; i++) WithTexts(Obj("Row " + i, gameOver.leaderboardPlayersList.transform), "Rank", "Name", "Score");
@@ -547,10 +571,12 @@ public static class Scenes
         gameOver.presentPrefab = PresentPrefab();
         Fill(gameOver);
         gameOverMenu.storeBadge = WithTexts(Obj("Store Badge", gameOverMenu.transform), "Text");
-        gameOverMenu.reviveCoinButton = Add<Image>("Revive Coin Button", gameOverMenu.transform);
+        gameOverMenu.reviveCoinButton = Add<Image>("Revive Coin Button", revive);
         gameOverMenu.reviveCoinButton.gameObject.AddComponent<Button>();
-        gameOverMenu.reviveVideoButton = Add<Image>("Revive Video Button", gameOverMenu.transform);
+        gameOverMenu.reviveVideoButton = Add<Image>("Revive Video Button", revive);
         gameOverMenu.reviveVideoButton.gameObject.AddComponent<Button>();
+        FillUnder(gameOverMenu, revive, "reviveTitleText", "progressBar", "progressBarSeconds", "reviveVideoText", "reviveCoinText");
+        gameOverMenu.progressBar.type = Image.Type.Filled;
         gameOverMenu.presentPrefab = gameOver.presentPrefab;
         Fill(gameOverMenu);
         Add<BackButtonGameplay>("Back Button");

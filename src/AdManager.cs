@@ -2,8 +2,8 @@ using Platform;
 using UnityEngine;
 
 /// <summary>
-/// Banner, interstitial and reward videos from the ad network. Banner and interstitial calls do
-/// nothing once no-ads is bought; a video watched to the end gives its reward.
+/// Banner, interstitial and reward videos from the ad network. Showing a banner or an interstitial
+/// does nothing once no-ads is bought; a video watched to the end gives its reward.
 /// </summary>
 public class AdManager : MonoBehaviour
 {
@@ -43,10 +43,7 @@ public class AdManager : MonoBehaviour
 
     public void HideBanner()
     {
-        if (!NoAds())
-        {
-            AdNetwork.HideBanner();
-        }
+        AdNetwork.HideBanner();
     }
 
     public void ShowInterstitial()

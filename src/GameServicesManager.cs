@@ -55,11 +55,12 @@ public class GameServicesManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Brings the achievements up to date with the saved totals and reports each unlocked one.
+    /// Brings the achievements up to date with the saved totals, saves them and reports each unlocked one.
     /// </summary>
     public void AchievementsCheck()
     {
         AchievementsManager.instance.CheckAchievements();
+        PlayerDataControll.instance.SaveData();
         for (int i = 0; i < PlayerDataControll.instance.achievements.Length; i++)
         {
             if (PlayerDataControll.instance.achievements[i] > 0)

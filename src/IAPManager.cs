@@ -4,7 +4,7 @@ using Platform;
 using UnityEngine;
 
 /// <summary>
-/// The store's products, and what a paid purchase gives. The no-ads state survives a restart.
+/// The store's products, and what a paid purchase gives. No-ads is bought when the store owns it.
 /// </summary>
 public class IAPManager : MonoBehaviour
 {
@@ -29,7 +29,7 @@ public class IAPManager : MonoBehaviour
 
     public bool IsNoAdsPurchased()
     {
-        return PlayerPrefs.GetInt("noAds", 0) == 1;
+        return AppStore.IsOwned("no_ads");
     }
 
     public StoreProduct GetProduct(string productId)
@@ -57,7 +57,6 @@ public class IAPManager : MonoBehaviour
         if (productId == "no_ads")
         {
             AdManager.instance.HideBanner();
-            PlayerPrefs.SetInt("noAds", 1);
         }
         else if (productId.StartsWith("coins_pack_"))
         {

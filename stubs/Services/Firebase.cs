@@ -1,6 +1,6 @@
 // Stand-in for the Firebase SDK: app, analytics (kept in memory and logged), messaging (raised only
 // when the host or a test delivers), and a realtime database kept in memory as a JSON-like tree,
-// optionally loaded from the JSON file that FIREBASE_DATABASE_JSON names.
+// optionally loaded from the JSON file that FIREBASE_DATABASE_JSON names, which each write then updates.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public sealed class AppOptions
     {
@@ -137,13 +137,13 @@ namespace Firebase.Database
         static FirebaseDatabase instance;
         internal readonly Dictionary<string, object> root = new Dictionary<string, object>();
         readonly List<object> outstanding = new List<object>();
+        readonly string file = Environment.GetEnvironmentVariable("FIREBASE_DATABASE_JSON");
         bool offline;
 
         public static FirebaseDatabase DefaultInstance => instance ??= new FirebaseDatabase();
 
         FirebaseDatabase()
         {
-            string file = Environment.GetEnvironmentVariable("FIREBASE_DATABASE_JSON");
             if (!string.IsNullOrEmpty(file) && File.Exists(file))
                 root = (Dictionary<string, object>)Convert(JsonDocument.Parse(File.ReadAllText(file)).RootElement);
         }
@@ -164,7 +164,10 @@ namespace Firebase.Database
         public DatabaseReference GetReference(string path) => new DatabaseReference(this, path);
         public DatabaseReference RootReference => new DatabaseReference(this, "");
 
-        /// <summary>Runs a request on the caller's scheduler (the engine loop); it fails while offline, and a purged write never lands.</summary>
+        /// <summary>
+        /// Runs a request on the caller's scheduler (the engine loop); it fails while offline, and a purged write never lands.
+        /// A write that lands goes back to the file FIREBASE_DATABASE_JSON names.
+        /// </summary>
         internal Task<T> Request<T>(Func<T> work, bool write)
         {
             var token = new object();
@@ -173,7 +176,9 @@ namespace Firebase.Database
             {
                 if (write && !outstanding.Remove(token)) throw new InvalidOperationException("write purged");
                 if (offline) throw new InvalidOperationException("database is offline");
-                return work();
+                T result = work();
+                if (write && !string.IsNullOrEmpty(file)) File.WriteAllText(file, JsonSerializer.Serialize(root));
+                return result;
             }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Current);
         }
 
@@ -216,8 +221,6 @@ namespace Firebase.Database
 
         public Task UpdateChildrenAsync(IDictionary<string, object> update) =>
             database.Request(() => { foreach (var pair in update) database.Set(path + "/" + pair.Key, pair.Value); return true; }, true);
-
-        public Task SetValueAsync(object value) => database.Request(() => { database.Set(path, value); return true; }, true);
     }
 
     public sealed class DataSnapshot

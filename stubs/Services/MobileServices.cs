@@ -1,7 +1,8 @@
 // Stand-ins for the mobile plug-ins the scripts call: the singleton pattern, game services (one local
-// player signed in; scores, screens, achievements and saved games kept in memory), local
-// notifications (recorded), the native dialog (answered by the host or a test) and the
-// cross-promotion ads (recorded and logged).
+// player signed in unless UM_PLAYER_ID is empty; scores, screens and achievements kept in memory),
+// local notifications (recorded), the native dialog (answered by the host or a test) and the
+// cross-promotion ads (logged). The Platform part stands in for the services behind the project's
+// IAPManager, AdManager and Share: the app store, the ad network and the share sheet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +96,7 @@ namespace UMP
     }
 }
 
-/// <summary>Game services: a sign-in service is not rebuilt; one local player is signed in (UM_PLAYER_ID / UM_PLAYER_NAME).</summary>
+/// <summary>Game services: a sign-in service is not rebuilt; one local player is signed in (UM_PLAYER_ID / UM_PLAYER_NAME), none when UM_PLAYER_ID is empty.</summary>
 public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceManager>
 {
     public static event Action<UM_LeaderboardResult> ActionScoreSubmitted;
@@ -104,9 +105,8 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
     readonly Dictionary<string, UM_Leaderboard> leaderboards = new Dictionary<string, UM_Leaderboard>();
     public readonly List<string> shownScreens = new List<string>();
     public readonly HashSet<string> unlockedAchievements = new HashSet<string>();
-    public readonly Dictionary<string, string> savedGames = new Dictionary<string, string>();
 
-    public UM_Player Player { get; set; } = new UM_Player(
+    public UM_Player Player { get; set; } = Environment.GetEnvironmentVariable("UM_PLAYER_ID") == "" ? null : new UM_Player(
         Environment.GetEnvironmentVariable("UM_PLAYER_ID") ?? "local-player",
         Environment.GetEnvironmentVariable("UM_PLAYER_NAME") ?? "Player");
 
@@ -144,7 +144,7 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
         if (unlockedAchievements.Add(achievementId)) Debug.Log("Game services: achievement " + achievementId + " unlocked");
     }
 
-    public void SaveGame(string name, string data) => savedGames[name] = data;
+    public void SaveGame(string name, string data) => Debug.Log("Game services: game " + name + " saved (" + data.Length + " characters)");
 }
 
 /// <summary>Local notifications: recorded with their due time.</summary>
@@ -189,15 +189,14 @@ public class MobileNativeDialog
 
 namespace CYVEVIOEntertainment.API
 {
-    /// <summary>Cross-promotion "more games" stand-in: records and logs what it is asked.</summary>
+    /// <summary>Cross-promotion "more games" stand-in: logs what it is asked.</summary>
     public class MoreGames : MonoBehaviour
     {
         public static MoreGames instance;
-        public readonly List<string> calls = new List<string>();
         void Awake() => instance = this;
         public bool IsReady() { Record("IsReady"); return true; }
         public void ShowMoreGames() => Record("ShowMoreGames");
-        void Record(string call) { calls.Add(call); Debug.Log("MoreGames: " + call); }
+        void Record(string call) => Debug.Log("MoreGames: " + call);
     }
 
     /// <summary>In-house ads stand-in: records and logs what it is asked.</summary>
@@ -233,6 +232,8 @@ namespace Platform
 
         public static StoreProduct GetProduct(string id) => Catalogue.TryGetValue(id, out StoreProduct p) ? p : null;
 
+        public static bool IsOwned(string id) => owned.Contains(id);
+
         public static void Purchase(string id, Action<string, bool> onResult)
         {
             bool isPaid = paid.Remove(id);
@@ -249,6 +250,13 @@ namespace Platform
 
         /// <summary>A test's own call: the next purchase of this product answers paid.</summary>
         public static void MarkPaid(string id) => paid.Add(id);
+
+        /// <summary>A test's own call: a new store account, with nothing paid or owned.</summary>
+        public static void Reset()
+        {
+            paid.Clear();
+            owned.Clear();
+        }
     }
 
     /// <summary>The ad network: banner and interstitial calls are recorded; a reward video is always ready and watched to the end.</summary>

@@ -9,7 +9,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredInt(int value) => new ObscuredInt { value = value };
         public static implicit operator int(ObscuredInt value) => value.value;
         public static ObscuredInt operator ++(ObscuredInt v) => v.value + 1;
-        public static ObscuredInt operator --(ObscuredInt v) => v.value - 1;
         public bool Equals(ObscuredInt other) => value == other.value;
         public override bool Equals(object obj) => obj is ObscuredInt o && Equals(o);
         public override int GetHashCode() => value;
@@ -26,7 +25,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override bool Equals(object obj) => obj is ObscuredFloat o && Equals(o);
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
-        public string ToString(string format) => value.ToString(format);
     }
 
     public struct ObscuredBool : IEquatable<ObscuredBool>

@@ -82,15 +82,17 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
+    /// <summary>Plays for its clip's length in real time, or on and on when it loops.</summary>
     public class AudioSource : Behaviour
     {
-        float volumeField = 1;
+        float volumeField = 1, startedAt = -1;
         public AudioClip clip { get; set; }
         public float volume { get => volumeField; set => volumeField = Mathf.Clamp01(value); }
-        public bool isPlaying { get; private set; }
+        public bool loop { get; set; }
+        public bool isPlaying => clip != null && startedAt >= 0 && (loop || Time.realtimeSinceStartup - startedAt < clip.length);
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-        public void Play() => isPlaying = clip != null;
+        public void Play() => startedAt = Time.realtimeSinceStartup;
     }
 
     /// <summary>Kept in playerprefs.json under the folder UNITY_PLAYERPREFS_DIR names, else a per-user default.</summary>
@@ -208,14 +210,11 @@ namespace UnityEngine.Analytics
 {
     public enum AnalyticsResult { Ok }
 
-    /// <summary>Records each custom event (readable by a test) and logs it.</summary>
+    /// <summary>Logs each custom event.</summary>
     public static class Analytics
     {
-        public static readonly List<(string name, IDictionary<string, object> values)> events = new List<(string, IDictionary<string, object>)>();
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            events.Add((customEventName, eventData));
             Debug.Log("Analytics " + customEventName + ": " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)));
             return AnalyticsResult.Ok;
         }

@@ -10,14 +10,13 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
         internal Vector2 pendingForce;
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
         public RigidbodyType2D bodyType { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
@@ -58,12 +57,6 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = new Vector2(1, 1);
         internal override Vector2 HalfSize => new Vector2(size.x / 2, size.y / 2);
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector2 HalfSize => new Vector2(radius, radius);
     }
 
     public static class Physics2D
@@ -124,7 +117,7 @@ namespace UnityEngine
             Vector2 v = body.velocity;
             if (body.bodyType == RigidbodyType2D.Dynamic)
             {
-                v += body.pendingForce * (dt / body.mass);
+                v += body.pendingForce * dt;
                 v.y += gravity.y * body.gravityScale * dt;
             }
             body.pendingForce = Vector2.zero;

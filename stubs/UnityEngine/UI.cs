@@ -50,8 +50,12 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        public enum Type { Simple, Filled }
+
+        float fillField = 1;
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
+        public Type type { get; set; }
+        public float fillAmount { get => fillField; set => fillField = Mathf.Clamp01(value); }
     }
 
     public class Selectable : Behaviour

@@ -76,6 +76,8 @@ public class BossTests : GameTest
         Assert.True(GenerateLevel.instance.backgrounds[1].activeSelf);
         Commands.Wait(1.5f);
         Assert.False(GenerateLevel.instance.transition.gameObject.activeSelf);
+        Commands.Wait(9);
+        Assert.False(GenerateLevel.instance.wallMovie.activeSelf);
 
         GenerateLevel.instance.nextScenery = 3;
         Engine.Run(() => Engine.Send(GenerateLevel.instance, "Transition"));

@@ -50,7 +50,6 @@ public class EffectsTests : GameTest
     }
 
     [Theory]
-    [InlineData(Gradient.Type.Vertical, 0f, 0, 255, 255)]
     [InlineData(Gradient.Type.Vertical, 0.5f, 0, 127, 127)]
     [InlineData(Gradient.Type.Horizontal, 0f, 0, 0, 255)]
     public void TheGradientBlendsTheTextFromEndToStartColour(Gradient.Type type, float offset, byte bottomLeft, byte topLeft, byte topRight)

@@ -23,6 +23,7 @@ public abstract class GameTest
         PlayerPrefs.DeleteAll();
         Engine.Reset();
         UnityEngine.Random.InitState(7);
+        Platform.AppStore.Reset();
     }
 
     /// <summary>Starts the game at the first scene and runs until the menu has loaded.</summary>

@@ -116,10 +116,13 @@ public class GameplayTests : GameTest
         Assert.False(pause.gameObject.activeSelf);
 
         Press("HUD", "PauseGame");
-        Press("Pause Menu", "LoadNextScene", "Menu");
+        Press("Pause Menu", "LoadNextScene", "Scene");
         Commands.Frames(1);
-        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(1, Time.timeScale);
+        Press("Initial Animation", "DropBookAnimation");
+        Press("Initial Animation", "DesnecessauroJump");
+        Commands.Wait(1);
+        Assert.True(GameController.instance.distance > 0);
         Assert.Equal(new[] { "ShowBanner", "HideBanner", "ShowBanner", "ShowInterstitial" }, AdNetwork.calls.Take(4));
     }
 

@@ -65,6 +65,8 @@ public class MenuTests : GameTest
         PlayerDataControll.instance.isBeta = true;
         int diamonds = PlayerDataControll.instance.diamonds;
         LoadScene.instance.Load("Menu");
+        Assert.NotNull(LoadScene.instance.transform.GetChild(0).GetComponent<Image>().sprite);
+        Assert.NotNull(LoadScene.instance.transform.GetChild(0).GetComponent<Animator>().runtimeAnimatorController);
         Commands.Frames(2);
 
         var menu = Find<MainMenu>("Main Menu");
@@ -158,8 +160,9 @@ public class MenuTests : GameTest
     {
         PlayerPrefs.SetString("totalCoins", "900");
         PlayerPrefs.SetString("totalGamesPlayed", "3");
-        PlayerPrefs.SetInt("noAds", 1);
         StartGame();
+        AppStore.MarkPaid("no_ads");
+        IAPManager.instance.BuyProduct("no_ads");
         Press("Credits Menu", "SetActive", "true");
         var credits = Find<CreditsMenu>("Credits Menu");
         Assert.Equal("Créditos", credits.creditsTitle.text);

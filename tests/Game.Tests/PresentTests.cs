@@ -54,9 +54,10 @@ public class PresentTests : GameTest
         Press(present.name, "OpenPresent");
         Assert.Equal(10, (int)PlayerDataControll.instance.diamonds);
 
+        foreach (var drop in new[] { present.commonDrops, present.uncommonDrops, present.rareDrops, present.epicDrops }) drop.diamondDrop.rate = 0;
         Press(present.name, "HitPresent");
         Press(present.name, "OpenPresent");
-        Assert.True(PlayerDataControll.instance.diamonds <= 7 + 3 * 30);
+        Assert.Equal(7, (int)PlayerDataControll.instance.diamonds);
         Assert.Equal(1, (int)PlayerDataControll.instance.totalPresentsOpened);
         Assert.Equal(PlayerDataControll.instance.totalPresentsOpened.ToString(), PlayerPrefs.GetString("totalPresentsOpened"));
         Assert.All(Enumerable.Range(0, 3), slot => Assert.NotEqual("", SlotLabel(present, slot)));
@@ -236,5 +237,6 @@ public class PresentTests : GameTest
         PlayerDataControll.instance.totalRevive = 25;
         GameServicesManager.instance.AchievementsCheck();
         Assert.Equal(new[] { "achievement_01", "achievement_02", "achievement_32" }, Singleton<UM_GameServiceManager>.Instance.unlockedAchievements.OrderBy(a => a));
+        Assert.Equal("1", PlayerPrefs.GetString("achievements").Split(',')[31]);
     }
 }

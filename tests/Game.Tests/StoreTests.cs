@@ -35,6 +35,8 @@ public class StoreTests : GameTest
         Assert.Equal("https://example.org/magossauro", Engine.OpenedUrls.Last());
         Press("Outfit Modal", "CheckOutfit");
         Assert.Equal(0, (int)PlayerDataControll.instance.outfit[4]);
+        Press("Store Menu", "OpenOutifitModal", "2");
+        Assert.False(modal.creatorText.gameObject.activeInHierarchy);
 
         Press("Store Menu", "ShowPresent");
         Assert.Equal(NewPresent.PresentsTypes.PRESENT, NewPresent.instance.presentType);
@@ -77,6 +79,8 @@ public class StoreTests : GameTest
         IAPManager.instance.BuyProduct("outfit_leon");
         Assert.Equal(1, (int)PlayerDataControll.instance.outfit[2]);
 
+        AdManager.instance.ShowBanner();
+        Assert.True(AdNetwork.bannerShown);
         AppStore.MarkPaid("no_ads");
         IAPManager.instance.BuyProduct("no_ads");
         Assert.False(AdNetwork.bannerShown);
