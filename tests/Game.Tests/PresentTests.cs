@@ -27,9 +27,11 @@ public class PresentTests : GameTest
 
     static string SlotLabel(NewPresent present, int slot) => present.rewards.transform.GetChild(slot).GetChild(2).GetComponent<Text>().text;
 
+    static NewPresent.Drop[] Tiers(NewPresent present) => new[] { present.commonDrops, present.uncommonDrops, present.rareDrops, present.epicDrops };
+
     static void OnlyTier(NewPresent present, NewPresent.Drop tier)
     {
-        foreach (var drop in new[] { present.commonDrops, present.uncommonDrops, present.rareDrops, present.epicDrops }) drop.dropRate = 0;
+        foreach (var drop in Tiers(present)) drop.dropRate = 0;
         tier.dropRate = 1000;
     }
 
@@ -54,7 +56,7 @@ public class PresentTests : GameTest
         Press(present.name, "OpenPresent");
         Assert.Equal(10, (int)PlayerDataControll.instance.diamonds);
 
-        foreach (var drop in new[] { present.commonDrops, present.uncommonDrops, present.rareDrops, present.epicDrops }) drop.diamondDrop.rate = 0;
+        foreach (var drop in Tiers(present)) drop.diamondDrop.rate = 0;
         Press(present.name, "HitPresent");
         Press(present.name, "OpenPresent");
         Assert.Equal(7, (int)PlayerDataControll.instance.diamonds);
