@@ -51,9 +51,9 @@ public class DailyPresentController : MonoBehaviour
 	public PresentTimer UpdatePresentTimer()
 	{
 		this.aux = PlayerDataControll.instance.dailyPresentCooldown - System.DateTime.Now;
-		// Hours exclude one hour and floor at zero, and minutes and seconds come from the TimeSpan
-		// components; with 3 h 20 m left this shows 2 h 20 m.
-		this.presentTimer.hours = (int)(this.aux.TotalHours - 1.0);
+		// Hours are the whole hours left, floored at zero, and minutes and seconds come from the
+		// TimeSpan components; with 3 h 20 m left this shows 3 h 20 m.
+		this.presentTimer.hours = (int)this.aux.TotalHours;
 		this.presentTimer.hours = this.presentTimer.hours > 0 ? this.presentTimer.hours : 0;
 		this.presentTimer.minutes = this.aux.Minutes;
 		this.presentTimer.seconds = this.aux.Seconds;

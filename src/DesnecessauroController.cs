@@ -492,9 +492,10 @@ public class DesnecessauroController : MonoBehaviour
 		// 14.3 and 10.5 gives 10.
 		float newVelocity = velocity < 10.7f ? 10 : velocity - 0.7f;
 		float velocityDashAux = velocity;
-        while(velocity > newVelocity)
+        // Lerp never reaches its target, so the loop stops within 0.05 of it and then snaps.
+        while(velocity > newVelocity + 0.05f)
         {
-            velocity = Mathf.Lerp(-newVelocity, -velocity, Time.deltaTime * 2) * -1;
+            velocity = Mathf.Lerp(-velocity, -newVelocity, Time.deltaTime * 2) * -1;
             yield return null;
         }
         velocity = newVelocity;
@@ -715,7 +716,8 @@ public class DesnecessauroController : MonoBehaviour
 		GameController.instance.invincibility = false;
 		GameController.instance.invincibilityTemp = false;
 		GenerateLevel.instance.PowerUpInvincibilityEnd();
-		// Restarts the periodic speed drift.
+		// Restarts the periodic speed drift, in place of any loop still scheduled.
+		CancelInvoke("ChangeVelocity");
 		ChangeVelocity();
 		if(!cameraFollow)
 		{

@@ -243,7 +243,7 @@ public class GameOver : MonoBehaviour
                 if (score != null)
                 {
                     this.leaderboardPlayersList.transform.GetChild(i).gameObject.SetActive(true);
-                    this.leaderboardPlayersList.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = i.ToString();
+                    this.leaderboardPlayersList.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = (i + 1).ToString();
                     this.leaderboardPlayersList.transform.GetChild(i).GetChild(1).GetComponent<Text>().text = score.Player.Name;
                     this.leaderboardPlayersList.transform.GetChild(i).GetChild(2).GetComponent<Text>().text = score.LongScore + " m";
                 }

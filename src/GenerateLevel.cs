@@ -276,6 +276,7 @@ public class GenerateLevel : MonoBehaviour
     {
         ChooseTimeChangeScenery();
         Invoke("Transition", timeChangeScenery);
+        timeHappenedChangeScenery = Time.timeSinceLevelLoad;
         Invoke("EvaluateGameplay", 2);
         Invoke("EvaluatePowerUps", 80);
         // The boss is timed to come 5 s before the scenery change; Transition returns early while
@@ -933,9 +934,13 @@ public class GenerateLevel : MonoBehaviour
 
         nextScenery = ChooseScenery();
 
-        // Chooses the first obstacle from the new scenery's pools, with no coins, so
-        // SpawnObstacles always has a non-null next item.
-        nextObjectSpawn = ChooseItem();
+        // Chooses the first obstacle from the new scenery's pools, with no coins, retrying as
+        // SpawnObstacles does while the probe meets an active item, so the next item is never null.
+        do
+        {
+            nextObjectSpawn = ChooseItem();
+        }
+        while (nextObjectSpawn == null);
         nextObjectSpawn.GetComponent<Items>().Coin(0, 0);
 
         countTransitions++;

@@ -25,7 +25,7 @@ public class LaserBalls : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D other) {
 		if (other.CompareTag("Player")) {
-			catchLaserBall = false;
+			catchLaserBall = true;
 			// Two orbs fill the bar, since Update charges the laser at 1.
 			HUD.instance.AddLaserPower(0.5f);
 			GetComponent<Animator>().SetTrigger("Catch");

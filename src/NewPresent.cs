@@ -165,7 +165,8 @@ public class NewPresent : MonoBehaviour
             {
                 case PresentsTypes.PRESENT:
                     this.minLootDropped = false;
-                    this.minLootDroppedIndex = 0;
+                    this.minLootDroppedIndex = -1;
+                    this.totalCoinsDropped = 0;
                     // Starts above any single coin value (the sum of all four tiers) so the first
                     // coin reward rolled in RandomizeRewards always becomes the smallest candidate
                     // for the min-loot swap.
@@ -248,10 +249,10 @@ public class NewPresent : MonoBehaviour
             }
         }
 
-        // Runs when no slot produced a photo, rare or epic reward. The slot holding the smallest
-        // coin reward is turned into a non-golden photo, and that slot's coins are taken back from
-        // the balance, the lifetime total and the analytics tally.
-        if (!this.minLootDropped)//!IMPORTANTE!; Resolve o problema de presente sem ao menos um PHOTO ou RARE drop por min loot;
+        // Runs when no slot produced a photo, rare or epic reward and at least one gave coins. The
+        // slot holding the smallest coin reward is turned into a non-golden photo, and that slot's
+        // coins are taken back from the balance, the lifetime total and the analytics tally.
+        if (!this.minLootDropped && this.minLootDroppedIndex >= 0)//!IMPORTANTE!; Resolve o problema de presente sem ao menos um PHOTO ou RARE drop por min loot;
         {
             Debug.Log("Min Loot Drop!");
             this.rewards.transform.GetChild(minLootDroppedIndex).GetChild(0).GetComponent<Image>().color = uncommonDrops.color;

@@ -10,7 +10,7 @@ public class OptionsCollapse : MonoBehaviour {
 		// Hidden with the collapsed menu, and the x position reset to 0 so the button starts from
 		// there when shown again.
 		EnableMoreGamesButton (0);
-		moreGamesButton.GetComponent<RectTransform>().localPosition = new Vector3(0f,moreGamesButton.GetComponent<RectTransform>().position.y,moreGamesButton.GetComponent<RectTransform>().position.z);
+		moreGamesButton.GetComponent<RectTransform>().localPosition = new Vector3(0f,moreGamesButton.GetComponent<RectTransform>().localPosition.y,moreGamesButton.GetComponent<RectTransform>().localPosition.z);
 	}
 
 	//Needs to receive a int because there's no way to pass bool to a event trigger of button; 0 = false, 1 = true

@@ -86,7 +86,9 @@ public class StatisticMenu : MonoBehaviour
         totalRarePresents.text = MultipleLanguageDatabase.database.rarePresent + ":";
         totalEpicPresents.text = MultipleLanguageDatabase.database.epicPresent + ":";
         totalDailyPresents.text = MultipleLanguageDatabase.database.dailyPresent + ":";
+        totalDailyPresentsValue.text = PlayerDataControll.instance.totalDailyPresentsOpened.ToString();
         totalCodePresents.text = MultipleLanguageDatabase.database.codePresent + ":";
+        totalCodePresentsValue.text = PlayerDataControll.instance.totalActivationCodeUsed.ToString();
 
         powerUpsTitle.text = MultipleLanguageDatabase.database.powerUpsTitle;
         magnetism.text = MultipleLanguageDatabase.database.powerUpsNames[0] + ":";

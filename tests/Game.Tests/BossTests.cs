@@ -80,8 +80,12 @@ public class BossTests : GameTest
         Assert.False(GenerateLevel.instance.wallMovie.activeSelf);
 
         GenerateLevel.instance.nextScenery = 3;
+        Scenery zoo = GenerateLevel.instance.scenery[3];
+        foreach (Items item in zoo.shortItems.Concat(zoo.mediumItems.Skip(1))) item.gameObject.SetActive(true);
         Engine.Run(() => Engine.Send(GenerateLevel.instance, "Transition"));
         WaitFor(() => GenerateLevel.instance.currentScenery == 3, 6);
+        Assert.Equal(zoo.mediumItems[0], GenerateLevel.instance.nextObjectSpawn);
+        Assert.False(GenerateLevel.instance.flagBossScenery);
         WaitFor(() => GenerateLevel.instance.wallMovie.activeSelf, 11);
         Assert.True(GenerateLevel.instance.wallMovie.transform.position.x > Runner.transform.position.x);
     }

@@ -182,7 +182,7 @@ public class GameplayTests : GameTest
         var gameOver = Find<GameOver>("Game Over");
         Assert.Equal("Global - Sempre", gameOver.leaderboardTitle.text);
         Transform row = gameOver.leaderboardPlayersList.transform.GetChild(0);
-        Assert.Equal(new[] { "0", "Player", distance + " m" }, Enumerable.Range(0, 3).Select(i => row.GetChild(i).GetComponent<Text>().text));
+        Assert.Equal(new[] { "1", "Player", distance + " m" }, Enumerable.Range(0, 3).Select(i => row.GetChild(i).GetComponent<Text>().text));
         Assert.False(gameOver.leaderboardPlayersList.transform.GetChild(1).gameObject.activeSelf);
 
         Press("Game Over", "ShareButton");

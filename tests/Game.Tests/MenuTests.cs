@@ -75,6 +75,12 @@ public class MenuTests : GameTest
         Assert.Equal(diamonds + 15, (int)PlayerDataControll.instance.diamonds);
         Assert.Equal("Diamantes Grátis", AlertWindow.instance.alertTitle.text);
         Assert.Contains("ShowGameAds", InHomeGameAds.instance.calls);
+        var collapse = Find<OptionsCollapse>("Options Collapse");
+        collapse.transform.position = new Vector3(50, 300, 0);
+        collapse.moreGamesButton.transform.localPosition = new Vector3(40, 10, 0);
+        Press("Options Collapse", "SetActive", "false");
+        Assert.Equal(new Vector3(0, 10, 0), collapse.moreGamesButton.transform.localPosition);
+        Assert.False(collapse.moreGamesButton.gameObject.activeSelf);
 
         Commands.Back();
         Assert.Equal("Sair", MobileNativeDialog.Current.Title);
@@ -160,6 +166,7 @@ public class MenuTests : GameTest
     {
         PlayerPrefs.SetString("totalCoins", "900");
         PlayerPrefs.SetString("totalGamesPlayed", "3");
+        PlayerPrefs.SetString("totalActivationCodeUsed", "2");
         StartGame();
         AppStore.MarkPaid("no_ads");
         IAPManager.instance.BuyProduct("no_ads");
@@ -174,6 +181,7 @@ public class MenuTests : GameTest
         var statistics = Find<StatisticMenu>("Statistic Menu");
         Assert.Equal("900", statistics.totalCoinsValue.text);
         Assert.Equal("300", statistics.coinsPerRunValue.text);
+        Assert.Equal(("1", "2"), (statistics.totalDailyPresentsValue.text, statistics.totalCodePresentsValue.text));
         string before = statistics.playTimeValue.text;
         Commands.Wait(2.1f);
         Assert.NotEqual(before, statistics.playTimeValue.text);

@@ -56,7 +56,7 @@ public class PresentTests : GameTest
         Press(present.name, "OpenPresent");
         Assert.Equal(10, (int)PlayerDataControll.instance.diamonds);
 
-        foreach (var drop in Tiers(present)) drop.diamondDrop.rate = 0;
+        foreach (var drop in Tiers(present)) drop.diamondDrop.value = 0;
         Press(present.name, "HitPresent");
         Press(present.name, "OpenPresent");
         Assert.Equal(7, (int)PlayerDataControll.instance.diamonds);
@@ -84,6 +84,14 @@ public class PresentTests : GameTest
         Assert.Equal("100 Moedas", SlotLabel(present, 1));
         Assert.Equal(1, PlayerDataControll.instance.photos.Count(p => p == 1));
         Assert.Equal((Color32)present.uncommonDrops.color, SlotColor(present, 0));
+
+        PlayerDataControll.instance.diamonds = 3;
+        OnlyTier(present, present.uncommonDrops);
+        OnlyReward(present.uncommonDrops, "diamonds");
+        HitAndOpen(present);
+        Assert.Equal(200, (int)PlayerDataControll.instance.coins);
+        Assert.Equal("3 Diamantes", SlotLabel(present, 0));
+        Assert.Equal(9, (int)PlayerDataControll.instance.diamonds);
     }
 
     [Fact]
@@ -194,6 +202,9 @@ public class PresentTests : GameTest
 
         DailyPresentController.instance.GetPresentReward();
         Assert.Equal(3, (int)PlayerDataControll.instance.diamonds);
+        PlayerDataControll.instance.dailyPresentCooldown = DateTime.Now.AddMinutes(200.5);
+        var timer = DailyPresentController.instance.UpdatePresentTimer();
+        Assert.Equal((3, 20), (timer.hours, timer.minutes));
         Restart();
         Assert.Equal("3", PlayerPrefs.GetString("diamonds"));
     }
