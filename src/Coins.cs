@@ -52,8 +52,7 @@ public class Coins : MonoBehaviour
 		{
 			catchCoin = true;
 			animatorCoin.SetTrigger("Catch");
-			GameController instance = GameController.instance;
-			instance.coins += (Int32)points;
+			GameController.instance.coins += points;
 			SoundManager.instance.PlaySoundFXWithDelay(SoundManager.FXClipsType.COIN);
 		}
 	}

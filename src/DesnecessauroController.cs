@@ -645,7 +645,7 @@ public class DesnecessauroController : MonoBehaviour
 	{
 		gameObjectMagnetic.SetActive(true);
 		GenerateLevel.instance.gameplayType = "Coins";
-		Invoke("DisablePowerUpMagnetic", (float)GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[0]]);
+		Invoke("DisablePowerUpMagnetic", GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[0]]);
 		GameController.instance.magnetCoin = true;
 		SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.POWER_UP_MAGNET);
 	}
@@ -671,7 +671,7 @@ public class DesnecessauroController : MonoBehaviour
 		spriteRederer.material = materials[1];
 		powerUpInvincibility.enabled = true;
 		animator.ResetTrigger("InvincibilityExit");
-		Invoke("DisablePowerUpInvincibility", (float)GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[2]]);
+		Invoke("DisablePowerUpInvincibility", GameController.instance.powerUpsTime[PlayerDataControll.instance.powerUps[2]]);
 		// The speed before the boost is stored so DecreaseVelocityInvincibility can return to it.
 		velocityAux = velocity;
 		GenerateLevel.instance.PowerUpInvincibilityBegin();

@@ -38,31 +38,31 @@ public class GameOver : MonoBehaviour
         this.loadingObject.transform.GetChild(0).GetComponent<Text>().text = MultipleLanguageDatabase.database.loading;
         this.leaderboardTitle.text = MultipleLanguageDatabase.database.global + " - " + MultipleLanguageDatabase.database.allTime;
         // Coins and diamonds go into both the spendable balance and the lifetime total.
-        PlayerDataControll.instance.coins += (int)GameController.instance.coins;
+        PlayerDataControll.instance.coins += GameController.instance.coins;
         PlayerDataControll.instance.totalCoins += (int)GameController.instance.coins;
-        PlayerDataControll.instance.diamonds += (int)GameController.instance.diamonds;
+        PlayerDataControll.instance.diamonds += GameController.instance.diamonds;
         PlayerDataControll.instance.totalDiamonds += (int)GameController.instance.diamonds;
         PlayerDataControll.instance.totalDistance += (int)GameController.instance.distance;
-        if ((int)PlayerDataControll.instance.bestDistance < (int)GameController.instance.distance)
+        if (PlayerDataControll.instance.bestDistance < (int)GameController.instance.distance)
         {
             PlayerDataControll.instance.bestDistance = (int)GameController.instance.distance;
         }
         // Slots 0, 1 and 2 are magnetism, doubleCoin and pudding, matching the analytics keys
         // below.
-        PlayerDataControll.instance.totalPowerUpsPicked[0] = (int)PlayerDataControll.instance.totalPowerUpsPicked[0] + (int)GameController.instance.totalPowerUpsPicked[0];
-        PlayerDataControll.instance.totalPowerUpsPicked[1] = (int)PlayerDataControll.instance.totalPowerUpsPicked[1] + (int)GameController.instance.totalPowerUpsPicked[1];
-        PlayerDataControll.instance.totalPowerUpsPicked[2] = (int)PlayerDataControll.instance.totalPowerUpsPicked[2] + (int)GameController.instance.totalPowerUpsPicked[2];
+        PlayerDataControll.instance.totalPowerUpsPicked[0] += GameController.instance.totalPowerUpsPicked[0];
+        PlayerDataControll.instance.totalPowerUpsPicked[1] += GameController.instance.totalPowerUpsPicked[1];
+        PlayerDataControll.instance.totalPowerUpsPicked[2] += GameController.instance.totalPowerUpsPicked[2];
         PlayerDataControll.instance.totalGamesPlayed++;
-        PlayerDataControll.instance.totalRevive = (int)PlayerDataControll.instance.totalRevive + (int)GameOverMenu.instance.reviveCount;
+        PlayerDataControll.instance.totalRevive += GameOverMenu.instance.reviveCount;
         // consecutiveRevive keeps the most revives made in any single run, not a sum.
-        if ((int)PlayerDataControll.instance.consecutiveRevive < (int)GameOverMenu.instance.reviveCount)
+        if (PlayerDataControll.instance.consecutiveRevive < GameOverMenu.instance.reviveCount)
         {
             PlayerDataControll.instance.consecutiveRevive = GameOverMenu.instance.reviveCount;
         }
-        PlayerDataControll.instance.obstaclesJumped = (int)PlayerDataControll.instance.obstaclesJumped + (int)GameController.instance.obstaclesJumped;
-        PlayerDataControll.instance.obstaclesRolled = (int)PlayerDataControll.instance.obstaclesRolled + (int)GameController.instance.obstaclesRolled;
-        PlayerDataControll.instance.obstaclesExploded = (int)PlayerDataControll.instance.obstaclesExploded + (int)GameController.instance.obstaclesExploded;
-        PlayerDataControll.instance.bossDefeated = (int)PlayerDataControll.instance.bossDefeated + (int)GameController.instance.bossDefeated;
+        PlayerDataControll.instance.obstaclesJumped += GameController.instance.obstaclesJumped;
+        PlayerDataControll.instance.obstaclesRolled += GameController.instance.obstaclesRolled;
+        PlayerDataControll.instance.obstaclesExploded += GameController.instance.obstaclesExploded;
+        PlayerDataControll.instance.bossDefeated += GameController.instance.bossDefeated;
         // Local save happens before game services are touched, so progress is kept even when
         // GameServicesManager is absent.
         PlayerDataControll.instance.SaveData();
@@ -115,7 +115,7 @@ public class GameOver : MonoBehaviour
 
         // Earn events are sent only for a positive amount, so empty runs add no zero-value
         // currency events.
-        if ((int)GameController.instance.coins > 0)
+        if (GameController.instance.coins > 0)
         {
             Firebase.Analytics.FirebaseAnalytics.LogEvent(
             Firebase.Analytics.FirebaseAnalytics.EventEarnVirtualCurrency,
@@ -123,7 +123,7 @@ public class GameOver : MonoBehaviour
             new Firebase.Analytics.Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterValue, (long)GameController.instance.coins)
             );
         }
-        if ((int)GameController.instance.diamonds > 0)
+        if (GameController.instance.diamonds > 0)
         {
             Firebase.Analytics.FirebaseAnalytics.LogEvent(
             Firebase.Analytics.FirebaseAnalytics.EventEarnVirtualCurrency,
@@ -140,7 +140,7 @@ public class GameOver : MonoBehaviour
         this.presentButton.gameObject.transform.GetChild(0).GetComponent<Text>().text = MultipleLanguageDatabase.database.openPresent;
         // Only the look changes here. The button turns gray while diamonds are below
         // NewPresent.presentCost.
-        if ((int)PlayerDataControll.instance.diamonds >= NewPresent.presentCost)
+        if (PlayerDataControll.instance.diamonds >= NewPresent.presentCost)
         {
             this.presentButton.material = null;
         }

@@ -137,19 +137,19 @@ public class GameOverMenu : MonoBehaviour
         AdManager.instance.ShowBanner();
         // The letters in the format are literals. Distance 42 shows "0042 M" and 7 coins show "x
         // 007".
-        this.scoreValue.text = ((float)GameController.instance.distance).ToString("0000 M");
-        this.runCoinValue.text = ((int)GameController.instance.coins).ToString("x 000");
-        this.runDiamondValue.text = ((int)GameController.instance.diamonds).ToString("x 000");
+        this.scoreValue.text = GameController.instance.distance.ToString("0000 M");
+        this.runCoinValue.text = GameController.instance.coins.ToString("x 000");
+        this.runDiamondValue.text = GameController.instance.diamonds.ToString("x 000");
         for (int i = 0; i < this.playerCoinValue.Length; i++)
         {
-            this.playerCoinValue[i].text = ((int)PlayerDataControll.instance.coins).ToString("000");
+            this.playerCoinValue[i].text = PlayerDataControll.instance.coins.ToString("000");
         }
         this.CheckBadges();
         // Achievements in state 1 are counted as ready to collect.
         int num = 0;
         for (int j = 0; j < PlayerDataControll.instance.achievements.Length; j++)
         {
-            if ((int)PlayerDataControll.instance.achievements[j] == 1)
+            if (PlayerDataControll.instance.achievements[j] == 1)
             {
                 num++;
             }
@@ -163,12 +163,12 @@ public class GameOverMenu : MonoBehaviour
         {
             this.achievementsBadge.gameObject.SetActive(false);
         }
-        if ((int)this.reviveCount != 0)
+        if (this.reviveCount != 0)
         {
-            this.coinReviveCost = (int)(this.coinReviveCost * (int)this.coinReviveCostMultiplier); //Obscured
+            this.coinReviveCost = this.coinReviveCost * this.coinReviveCostMultiplier; //Obscured
         }
-        this.reviveCoinText.text = ((int)this.coinReviveCost).ToString(); //Obscured
-        if ((int)PlayerDataControll.instance.coins >= (int)this.coinReviveCost) //Obscured
+        this.reviveCoinText.text = this.coinReviveCost.ToString(); //Obscured
+        if (PlayerDataControll.instance.coins >= this.coinReviveCost) //Obscured
         {
             this.reviveCoinButton.sprite = this.reviveCoinButtonSprites[0];
             this.reviveCoinButton.GetComponent<Button>().enabled = true;
@@ -178,7 +178,7 @@ public class GameOverMenu : MonoBehaviour
             this.reviveCoinButton.sprite = this.reviveCoinButtonSprites[1];
             this.reviveCoinButton.GetComponent<Button>().enabled = false;
         }
-        if ((bool)this.rewardReviveEnabled && AdManager.instance.IsRewardVideoAvailable())
+        if (this.rewardReviveEnabled && AdManager.instance.IsRewardVideoAvailable())
         {
             this.reviveVideoButton.sprite = this.reviveVideoButtonSprites[0];
             this.reviveVideoButton.GetComponent<Button>().enabled = true;
@@ -217,11 +217,11 @@ public class GameOverMenu : MonoBehaviour
     {
         if (i == 0)
         {
-            if ((int)PlayerDataControll.instance.coins >= (int)coinReviveCost)
+            if (PlayerDataControll.instance.coins >= coinReviveCost)
             {
                 this.pauseReviveTimer = true;
                 // Coins are deducted and saved before reviving.
-                PlayerDataControll.instance.coins -= (int)this.coinReviveCost;
+                PlayerDataControll.instance.coins -= this.coinReviveCost;
                 PlayerDataControll.instance.SaveData();
                 this.Revive();
                 Firebase.Analytics.FirebaseAnalytics.LogEvent(
@@ -232,7 +232,7 @@ public class GameOverMenu : MonoBehaviour
                 );
             }
         }
-        else if ((bool)this.rewardReviveEnabled && AdManager.instance.IsRewardVideoAvailable())
+        else if (this.rewardReviveEnabled && AdManager.instance.IsRewardVideoAvailable())
         {
             this.pauseReviveTimer = true;
             AdManager.instance.ShowRewardVideo(AdManager.RewardType.REVIVE);
@@ -257,7 +257,7 @@ public class GameOverMenu : MonoBehaviour
 
     public void RewardAdButton()
     {
-        if ((bool)this.rewardAdIsDiamond)
+        if (this.rewardAdIsDiamond)
         {
             AdManager.instance.ShowRewardVideo(AdManager.RewardType.DIAMONDS);
             return;
@@ -318,7 +318,7 @@ public class GameOverMenu : MonoBehaviour
     /// </summary>
     public void CheckBadges()
     {
-        if ((GameController.instance.distance) > (int)PlayerDataControll.instance.bestDistance)
+        if (GameController.instance.distance > PlayerDataControll.instance.bestDistance)
         {
             this.recordBadge.SetActive(true);
             PlayerDataControll.instance.bestDistance = (int)GameController.instance.distance;
@@ -331,7 +331,7 @@ public class GameOverMenu : MonoBehaviour
         // The store badge shows if any outfit is in state 1. The first match ends the scan.
         for (int i = 0; i < PlayerDataControll.instance.outfit.Length; i++)
         {
-            if ((int)PlayerDataControll.instance.outfit[i] == 1)
+            if (PlayerDataControll.instance.outfit[i] == 1)
             {
                 this.storeBadge.SetActive(true);
                 this.storeBadge.transform.GetChild(0).GetComponent<Text>().text = MultipleLanguageDatabase.database.newText;
@@ -343,6 +343,6 @@ public class GameOverMenu : MonoBehaviour
     public void SetBackButton(int enabled)
     {
         // Any nonzero value enables the back button.
-        this.backButtonEnabled = ((enabled != 0) ? true : false);
+        this.backButtonEnabled = enabled != 0;
     }
 }

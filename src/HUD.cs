@@ -218,7 +218,7 @@ public class HUD : MonoBehaviour {
 					new Parameter(
 						FirebaseAnalytics.ParameterVirtualCurrencyName, "Coins"),
 						new Parameter(
-							FirebaseAnalytics.ParameterValue, (long)(int)powerUpRunCost));
+							FirebaseAnalytics.ParameterValue, (long)powerUpRunCost));
 		}
 	}
 

@@ -258,7 +258,7 @@ public class NewPresent : MonoBehaviour
             this.rewards.transform.GetChild(minLootDroppedIndex).GetChild(0).GetComponent<Image>().color = uncommonDrops.color;
             PhotoDrop(this.rewards.transform.GetChild(minLootDroppedIndex).gameObject, false);
             PlayerDataControll.instance.coins -= minLootDroppedValue;
-            PlayerDataControll.instance.totalCoins -= (int)minLootDroppedValue;
+            PlayerDataControll.instance.totalCoins -= minLootDroppedValue;
             totalCoinsDropped -= minLootDroppedValue;
         }
         if (epicLootDropped)
@@ -290,8 +290,8 @@ public class NewPresent : MonoBehaviour
         }
 
         //Events
-        FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventSpendVirtualCurrency, new Parameter[] { new Parameter(FirebaseAnalytics.ParameterItemName, "Present"), new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Diamonds"), new Parameter(FirebaseAnalytics.ParameterValue, (long)(int)presentCost) });
-        FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEarnVirtualCurrency, new Parameter[] { new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Coins"), new Parameter(FirebaseAnalytics.ParameterValue, (long)(int)totalCoinsDropped) });
+        FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventSpendVirtualCurrency, new Parameter[] { new Parameter(FirebaseAnalytics.ParameterItemName, "Present"), new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Diamonds"), new Parameter(FirebaseAnalytics.ParameterValue, (long)presentCost) });
+        FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEarnVirtualCurrency, new Parameter[] { new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Coins"), new Parameter(FirebaseAnalytics.ParameterValue, (long)totalCoinsDropped) });
 
     }
 
@@ -325,7 +325,7 @@ public class NewPresent : MonoBehaviour
         {
             Debug.Log ("Photo Drop!");
             this.minLootDropped = true;
-            PhotoDrop(rewardGameObject, (bool)dropRate.photoDrop.isGolden);
+            PhotoDrop(rewardGameObject, dropRate.photoDrop.isGolden);
         }
         else if (reward > _commonRewardDrop && reward <= _uncommonRewardDrop)
         {
@@ -359,7 +359,7 @@ public class NewPresent : MonoBehaviour
             CoinsDrop(this.rewards.transform.GetChild(1).gameObject, activationCodeValue);
             FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEarnVirtualCurrency,
                                         new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Coins"),
-                                            new Parameter(FirebaseAnalytics.ParameterValue, (long)(int)activationCodeValue));
+                                            new Parameter(FirebaseAnalytics.ParameterValue, (long)activationCodeValue));
         }
         else if (this.activationCodeItem == "diamonds")
         {
@@ -368,7 +368,7 @@ public class NewPresent : MonoBehaviour
         else if (this.activationCodeItem == "photo")
         {
             // activationCodeValue is used as a zero-based photo index here, not as an amount.
-            this.PhotoDrop(this.rewards.transform.GetChild(1).gameObject, (int)activationCodeValue);
+            this.PhotoDrop(this.rewards.transform.GetChild(1).gameObject, activationCodeValue);
         }
         else if (this.activationCodeItem == "outfit")
         {

@@ -69,10 +69,9 @@ public class StatisticMenu : MonoBehaviour
         coinsPerRun.text = MultipleLanguageDatabase.database.coins + "/" + MultipleLanguageDatabase.database.run + ":";
         // Zero runs would divide by zero, so the divisor falls back to 1 and the average shows the
         // total, which is 0 for a new player.
-        int divider = (int)PlayerDataControll.instance.totalGamesPlayed;
-        divider = (int)PlayerDataControll.instance.totalGamesPlayed == 0 ? 1 : divider;
+        int divider = PlayerDataControll.instance.totalGamesPlayed == 0 ? 1 : PlayerDataControll.instance.totalGamesPlayed;
         // Integer division truncates: 250 coins over 3 runs shows 83.
-        coinsPerRunValue.text = ((int)PlayerDataControll.instance.totalCoins / divider).ToString();
+        coinsPerRunValue.text = (PlayerDataControll.instance.totalCoins / divider).ToString();
 
         distanceTitle.text = MultipleLanguageDatabase.database.distance;
         bestDistance.text = MultipleLanguageDatabase.database.record + ":";

@@ -103,7 +103,7 @@ public class StoreMenu : MonoBehaviour
 
                 }
 
-                if ((int)PlayerDataControll.instance.outfit[i] == 1)
+                if (PlayerDataControll.instance.outfit[i] == 1)
                 {
                     outfits[i].transform.GetChild(3).gameObject.SetActive(true);
                     outfits[i].transform.GetChild(3).GetChild(0).GetComponent<Text>().text = MultipleLanguageDatabase.database.newText;
