@@ -44,9 +44,6 @@ public class BackgroundParallax : MonoBehaviour
 	/// </summary>
 	private void TrackMainCamera()
 	{
-		Single num = base.transform.position.x;
-		Single y = base.transform.position.y;
-		num = Camera.main.transform.position.x;
-		base.transform.position = new Vector2(num, y);
+		transform.position = new Vector2(Camera.main.transform.position.x, transform.position.y);
 	}
 }

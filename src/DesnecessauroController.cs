@@ -491,7 +491,6 @@ public class DesnecessauroController : MonoBehaviour
 		// The target speed is 0.7 below the current one, with a floor of 10. For example, 15 gives
 		// 14.3 and 10.5 gives 10.
 		float newVelocity = velocity < 10.7f ? 10 : velocity - 0.7f;
-		float velocityDashAux = velocity;
         // Lerp never reaches its target, so the loop stops within 0.05 of it and then snaps.
         while(velocity > newVelocity + 0.05f)
         {

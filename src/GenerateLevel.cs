@@ -705,8 +705,7 @@ public class GenerateLevel : MonoBehaviour
             }
             else
             {
-                float timeToSpawnNextObstacle3 = Random.Range(timeSpawnItems[0], timeSpawnItems[1]);
-                Invoke("SpawnItems", timeToSpawnNextObstacle3);
+                Invoke("SpawnItems", Random.Range(timeSpawnItems[0], timeSpawnItems[1]));
             }
         }
         else
@@ -740,7 +739,6 @@ public class GenerateLevel : MonoBehaviour
             Destroy(newGroupCoins, 5); // <- Destroy o grupo de moedas criado depois de 5 segundos
             positionLastGroupCoins = positionSpawn;
             float size = newGroupCoins.GetComponent<GroupCoins>().size;
-            float timeToSpawnNextObstacle = (size + 3) / DesnecessauroController.instance.velocity;
             float timeToSpawnNextObstacle2 = (size / 2 + Random.Range(lengthSpawnCoins[0], lengthSpawnCoins[1])) / DesnecessauroController.instance.velocity;
 
             Invoke("SpawnItems", timeToSpawnNextObstacle2);

@@ -11,8 +11,6 @@ public class LaserBalls : MonoBehaviour {
 	}
 
 	void OnEnable() {
-		// time is not used afterwards.
-		float time = 30 / DesnecessauroController.instance.velocity;
 		catchLaserBall = false;
 
 		// Random between two hue shifts, so about half the orbs use each colour.

@@ -18,9 +18,8 @@ public class PowerBalls : MonoBehaviour
     private void OnEnable()
     {
         // Lifetime shrinks as speed grows: a velocity of 10 gives 3 seconds.
-        var tempTime = 30/DesnecessauroController.instance.velocity;
         // Called by name, so renaming DisableGameObject breaks this without a compile error.
-        Invoke("DisableGameObject", tempTime);
+        Invoke("DisableGameObject", 30/DesnecessauroController.instance.velocity);
 
         powerBallCatch = false;
 
