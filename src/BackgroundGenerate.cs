@@ -1,11 +1,10 @@
-using System;
 using UnityEngine;
 
 public class BackgroundGenerate : MonoBehaviour
 {
 	public Transform[] layers;
 
-	public Single[] positionsLayersReset;
+	public float[] positionsLayersReset;
 
 	public Vector2[] originalPositionLayers;
 
@@ -16,7 +15,7 @@ public class BackgroundGenerate : MonoBehaviour
 
 	private void CheckPosition()
 	{
-		for (Int32 i = 0; i < this.layers.Length; i++)
+		for (int i = 0; i < this.layers.Length; i++)
 		{
 			// A layer that scrolls to or past its reset x jumps back to its start, so each array
 			// must be indexed in parallel with layers.

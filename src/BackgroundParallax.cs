@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class BackgroundParallax : MonoBehaviour
@@ -11,9 +10,9 @@ public class BackgroundParallax : MonoBehaviour
 
 	private Vector3 previousCamPos;
 
-	private Single xParallax;
+	private float xParallax;
 
-	private Single yParallax;
+	private float yParallax;
 
 	private void Awake()
 	{
@@ -27,7 +26,7 @@ public class BackgroundParallax : MonoBehaviour
 
 	private void Update()
 	{
-		for (Int32 i = 0; i < this.backgrounds.Length; i++)
+		for (int i = 0; i < this.backgrounds.Length; i++)
 		{
 			// Each layer moves against the camera's change since the last frame, scaled per axis;
 			// a scale of 0.5 and a camera step of 2 move the layer back by 1.

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -27,7 +26,7 @@ public class BossController : MonoBehaviour
 		GameObject parent = new GameObject("Obstacles " + gameObject.name);
 
 		// A pool of four obstacles, so at most four can be falling at once.
-		for (Int32 i = 0; i < 4; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			GameObject obj = Instantiate(prefabObstacle);
 			obj.SetActive(false);
@@ -48,7 +47,7 @@ public class BossController : MonoBehaviour
 	{
 		// Only the first inactive obstacle is dropped; with all four busy, this tick drops nothing
 		// but still reschedules.
-		for (Int32 i = 0; i < obstacles.Count; i++)
+		for (int i = 0; i < obstacles.Count; i++)
 		{
 			if (!obstacles[i].gameObject.activeSelf)
 			{

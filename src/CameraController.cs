@@ -1,13 +1,12 @@
-using System;
 using UnityEngine;
 
 public class CameraController : MonoBehaviour
 {
 	public static CameraController instance;
 
-	public Single positionFollowPlayer;
+	public float positionFollowPlayer;
 
-	public Single positionStartFollowPlayer;
+	public float positionStartFollowPlayer;
 
 	public Vector2 orthographicSizeMinMax;
 
@@ -22,7 +21,7 @@ public class CameraController : MonoBehaviour
 		instance = this;
 	}
 
-	private Boolean CheckStartFollow()
+	private bool CheckStartFollow()
 	{
 		if (player.transform.position.x >= positionStartFollowPlayer)
 		{
@@ -37,7 +36,7 @@ public class CameraController : MonoBehaviour
 		{
 			// The target zoom grows with the runner's speed: a velocity of 8 gives 8 * 0.25 + 3 =
 			// 5, which is then clamped to orthographicSizeMinMax.
-			Single num1 = Mathf.Lerp(Camera.main.orthographicSize, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
+			float num1 = Mathf.Lerp(Camera.main.orthographicSize, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
 			Camera.main.orthographicSize = (num1 >= this.orthographicSizeMinMax.x && num1 <= this.orthographicSizeMinMax.y) ? num1 : ((num1 < this.orthographicSizeMinMax.x) ? this.orthographicSizeMinMax.x : this.orthographicSizeMinMax.y);
 			// The follow offset aims at the same speed-based target but is clamped to its own
 			// range.

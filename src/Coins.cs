@@ -10,9 +10,9 @@ public class Coins : MonoBehaviour
 
 	private ObscuredInt points;
 
-	private Boolean magneticCoin;
+	private bool magneticCoin;
 
-	private Boolean catchCoin;
+	private bool catchCoin;
 
 	private void OnEnable()
 	{

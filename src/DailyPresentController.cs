@@ -16,9 +16,9 @@ public class DailyPresentController : MonoBehaviour
 		public int seconds;
 		public int totalSeconds;
 		public CodeStage.AntiCheat.ObscuredTypes.ObscuredBool isReady = false;
-		public override String ToString()
+		public override string ToString()
 		{
-			return String.Format("isReady ({0}) / {1:00}:{2:00}:{3:00}", isReady, this.hours, this.minutes, this.seconds);
+			return string.Format("isReady ({0}) / {1:00}:{2:00}:{3:00}", isReady, this.hours, this.minutes, this.seconds);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class DailyPresentController : MonoBehaviour
 		this.presentTimer.seconds = this.aux.Seconds;
 		// totalSeconds is clamped at zero once the cooldown has passed, and this is what marks the
 		// gift ready.
-		this.presentTimer.totalSeconds = Mathf.Clamp((Int32)this.aux.TotalSeconds, 0, Int32.MaxValue);
+		this.presentTimer.totalSeconds = Mathf.Clamp((int)this.aux.TotalSeconds, 0, int.MaxValue);
 
 		if (this.presentTimer.totalSeconds <= 0f)
 		{
@@ -124,7 +124,7 @@ public class DailyPresentController : MonoBehaviour
 			CancelAllNotifications();
 			SetAllNotifications();
 			alertTitle.text = MultipleLanguageDatabase.database.presentsTitle;
-			alertMsg.text = String.Format(MultipleLanguageDatabase.database.dailyPresentMsg, NewPresent.presentCost);
+			alertMsg.text = string.Format(MultipleLanguageDatabase.database.dailyPresentMsg, NewPresent.presentCost);
 			alertWindow.SetActive(true);
 		}
 	}
@@ -138,15 +138,15 @@ public class DailyPresentController : MonoBehaviour
 			// The ready reminder is scheduled only while a cooldown is still running.
 			if (!this.presentTimer.isReady)
 			{
-				Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, String.Format(MultipleLanguageDatabase.database.notificationMsgs[0], NewPresent.presentCost), this.presentTimer.totalSeconds);
+				Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, string.Format(MultipleLanguageDatabase.database.notificationMsgs[0], NewPresent.presentCost), this.presentTimer.totalSeconds);
 			}
 			// Follow-up reminders come 1, 3, 7, 14 and 30 days after the cooldown ends (86400 s
 			// per day).
-			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, String.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 86400);
-			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, String.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 259200);
-			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, String.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 604800);
-			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, String.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 1209600);
-			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, String.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 2592000);
+			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, string.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 86400);
+			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, string.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 259200);
+			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, string.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 604800);
+			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, string.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 1209600);
+			Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(Application.productName, string.Format(MultipleLanguageDatabase.database.notificationMsgs[1], NewPresent.presentCost), this.presentTimer.totalSeconds + 2592000);
 		}
 	}
 
