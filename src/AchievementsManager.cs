@@ -162,16 +162,16 @@ public class AchievementsManager : MonoBehaviour {
 
 	public void ShowAchievementNotification() {
 		if(unlockedAchievements.Count > 0) {
-			ObscuredInt message = unlockedAchievements[0];
+			ObscuredInt achievementId = unlockedAchievements[0];
 			// Sprite
-			achievementObject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("achievement_" + (message + 1).ToString("00"));
+			achievementObject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("achievement_" + (achievementId + 1).ToString("00"));
 			// Title and msg
-			achievementObject.transform.GetChild(2).GetComponent<Text>().text = MultipleLanguageDatabase.database.achievementsTitle[message];
-			achievementObject.transform.GetChild(3).GetComponent<Text>().text = MultipleLanguageDatabase.database.achievementsDescription[message];
-			switch ((int)achievementsRewards[message, 0]) {
+			achievementObject.transform.GetChild(2).GetComponent<Text>().text = MultipleLanguageDatabase.database.achievementsTitle[achievementId];
+			achievementObject.transform.GetChild(3).GetComponent<Text>().text = MultipleLanguageDatabase.database.achievementsDescription[achievementId];
+			switch ((int)achievementsRewards[achievementId, 0]) {
 			case (int)RewardItem.Coins:
 				achievementObject.transform.GetChild(4).gameObject.SetActive(true);
-				achievementObject.transform.GetChild(4).GetChild(1).GetComponent<Text>().text = "x " + achievementsRewards[message, 1].ToString();
+				achievementObject.transform.GetChild(4).GetChild(1).GetComponent<Text>().text = "x " + achievementsRewards[achievementId, 1].ToString();
 				achievementObject.transform.GetChild(5).gameObject.SetActive(false);
 				break;
 			case (int)RewardItem.CommonPresent:

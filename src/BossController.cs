@@ -80,10 +80,10 @@ public class BossController : MonoBehaviour
 	/// </summary>
 	private void DropGift()
 	{
-		var obstacle = Instantiate(gift.gameObject);
-		obstacle.transform.position = new Vector3(Camera.main.transform.position.x + 15f, obstacle.transform.position.y);
-		obstacle.SetActive(true);
-		Destroy(obstacle, 5f);
+		var newGift = Instantiate(gift);
+		newGift.transform.position = new Vector3(Camera.main.transform.position.x + 15f, newGift.transform.position.y);
+		newGift.SetActive(true);
+		Destroy(newGift, 5f);
 	}
 
 	private void OutScene()

@@ -36,12 +36,12 @@ public class CameraController : MonoBehaviour
 		{
 			// The target zoom grows with the runner's speed: a velocity of 8 gives 8 * 0.25 + 3 =
 			// 5, which is then clamped to orthographicSizeMinMax.
-			float num1 = Mathf.Lerp(Camera.main.orthographicSize, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
-			Camera.main.orthographicSize = (num1 >= this.orthographicSizeMinMax.x && num1 <= this.orthographicSizeMinMax.y) ? num1 : ((num1 < this.orthographicSizeMinMax.x) ? this.orthographicSizeMinMax.x : this.orthographicSizeMinMax.y);
+			float smoothed = Mathf.Lerp(Camera.main.orthographicSize, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
+			Camera.main.orthographicSize = (smoothed >= this.orthographicSizeMinMax.x && smoothed <= this.orthographicSizeMinMax.y) ? smoothed : ((smoothed < this.orthographicSizeMinMax.x) ? this.orthographicSizeMinMax.x : this.orthographicSizeMinMax.y);
 			// The follow offset aims at the same speed-based target but is clamped to its own
 			// range.
-			num1 = Mathf.Lerp(this.positionFollowPlayer, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
-			this.positionFollowPlayer = ((num1 >= this.positionFollowPlayerMinMax.x && num1 <= this.positionFollowPlayerMinMax.y) ? num1 : ((num1 < this.positionFollowPlayerMinMax.x) ? this.positionFollowPlayerMinMax.x : this.positionFollowPlayerMinMax.y));
+			smoothed = Mathf.Lerp(this.positionFollowPlayer, DesnecessauroController.instance.velocity * 0.25f + 3f, Time.deltaTime);
+			this.positionFollowPlayer = ((smoothed >= this.positionFollowPlayerMinMax.x && smoothed <= this.positionFollowPlayerMinMax.y) ? smoothed : ((smoothed < this.positionFollowPlayerMinMax.x) ? this.positionFollowPlayerMinMax.x : this.positionFollowPlayerMinMax.y));
 		}
 		// The camera stays still until the player passes positionStartFollowPlayer, then keeps z
 		// at -50.

@@ -24,7 +24,7 @@ public class DailyPresentController : MonoBehaviour
 
 	public static DailyPresentController instance;
 	private PresentTimer presentTimer;
-	private TimeSpan aux;
+	private TimeSpan timeLeft;
 
 	public GameObject alertWindow;
 	public Text alertTitle;
@@ -50,16 +50,16 @@ public class DailyPresentController : MonoBehaviour
 
 	public PresentTimer UpdatePresentTimer()
 	{
-		this.aux = PlayerDataControll.instance.dailyPresentCooldown - System.DateTime.Now;
+		this.timeLeft = PlayerDataControll.instance.dailyPresentCooldown - System.DateTime.Now;
 		// Hours are the whole hours left, floored at zero, and minutes and seconds come from the
 		// TimeSpan components; with 3 h 20 m left this shows 3 h 20 m.
-		this.presentTimer.hours = (int)this.aux.TotalHours;
+		this.presentTimer.hours = (int)this.timeLeft.TotalHours;
 		this.presentTimer.hours = this.presentTimer.hours > 0 ? this.presentTimer.hours : 0;
-		this.presentTimer.minutes = this.aux.Minutes;
-		this.presentTimer.seconds = this.aux.Seconds;
+		this.presentTimer.minutes = this.timeLeft.Minutes;
+		this.presentTimer.seconds = this.timeLeft.Seconds;
 		// totalSeconds is clamped at zero once the cooldown has passed, and this is what marks the
 		// gift ready.
-		this.presentTimer.totalSeconds = Mathf.Clamp((int)this.aux.TotalSeconds, 0, int.MaxValue);
+		this.presentTimer.totalSeconds = Mathf.Clamp((int)this.timeLeft.TotalSeconds, 0, int.MaxValue);
 
 		if (this.presentTimer.totalSeconds <= 0f)
 		{

@@ -35,9 +35,9 @@ public class DesnecessauroChild : MonoBehaviour
             {
                 // While dashing, an explosion copy appears at the obstacle, and the obstacle is
                 // hidden so it cannot trigger again.
-                GameObject gameObjectExplosion = Instantiate(this.gameObjectExplosion);
-                gameObjectExplosion.transform.position = other.transform.position;
-                gameObjectExplosion.gameObject.SetActive(true);
+                GameObject explosion = Instantiate(gameObjectExplosion);
+                explosion.transform.position = other.transform.position;
+                explosion.SetActive(true);
                 other.gameObject.SetActive(false);
                 GameController.instance.obstaclesExploded++;
                 return;

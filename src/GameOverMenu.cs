@@ -146,17 +146,17 @@ public class GameOverMenu : MonoBehaviour
         }
         this.CheckBadges();
         // Achievements in state 1 are counted as ready to collect.
-        int num = 0;
+        int achievementsReady = 0;
         for (int j = 0; j < PlayerDataControll.instance.achievements.Length; j++)
         {
             if (PlayerDataControll.instance.achievements[j] == 1)
             {
-                num++;
+                achievementsReady++;
             }
         }
-        if (num > 0)
+        if (achievementsReady > 0)
         {
-            this.achievementsToCollect.text = num.ToString();
+            this.achievementsToCollect.text = achievementsReady.ToString();
             this.achievementsBadge.SetActive(true);
         }
         else

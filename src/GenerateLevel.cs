@@ -580,8 +580,8 @@ public class GenerateLevel : MonoBehaviour
         float lenghtSpaceItem = Random.Range(lenghtSpawnItems[0], lenghtSpawnItems[1]);
         // Centre-to-centre spacing needs half of each item's length; e.g. lengths 4 and 2 with a
         // random gap of 6 give spaceObject = 6 + 2 + 1 = 9.
-        float lenghtText = currentObjectSpawn.length / 2 + nextObjectSpawn.length / 2;
-        float spaceObject = lenghtSpaceItem + lenghtText;
+        float lenghtItems = currentObjectSpawn.length / 2 + nextObjectSpawn.length / 2;
+        float spaceObject = lenghtSpaceItem + lenghtItems;
 
         // Converts that distance into a delay at the current speed; e.g. 9 units at velocity 12
         // means the next SpawnItems runs after 0.75 s.
@@ -953,18 +953,18 @@ public class GenerateLevel : MonoBehaviour
 
     int ChooseScenery()
     {
-        int aux;
+        int next;
         // Settings cycle in order and wrap to 0 after the last.
         if(currentScenery == scenery.Length - 1)
         {
-            aux = 0;
+            next = 0;
         }
         else
         {
-            aux = currentScenery + 1;
+            next = currentScenery + 1;
         }
 
-        return aux;   
+        return next;   
     }
 
     void Transition()

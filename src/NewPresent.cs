@@ -196,13 +196,13 @@ public class NewPresent : MonoBehaviour
         // opening share that seed.
         UnityEngine.Random.InitState(System.DateTime.Now.Millisecond);
 
-        ObscuredInt _sort;
-        // Bounds are cumulative and each name is one tier behind. _commonDropRate ends the
-        // uncommon band, _uncommonDropRate ends rare, and _rareDropRate ends epic. For example,
-        // rates of 600/250/100/50 give bands 1-600, 601-850, 851-950 and 951-1000.
-        ObscuredInt _commonDropRate = commonDrops.dropRate + uncommonDrops.dropRate;
-        ObscuredInt _uncommonDropRate = _commonDropRate + rareDrops.dropRate;
-        ObscuredInt _rareDropRate = _uncommonDropRate + epicDrops.dropRate;
+        ObscuredInt roll;
+        // Bounds are cumulative: uncommonBound ends the uncommon band, rareBound ends rare, and
+        // epicBound ends epic. For example, rates of 600/250/100/50 give bands 1-600, 601-850,
+        // 851-950 and 951-1000.
+        ObscuredInt uncommonBound = commonDrops.dropRate + uncommonDrops.dropRate;
+        ObscuredInt rareBound = uncommonBound + rareDrops.dropRate;
+        ObscuredInt epicBound = rareBound + epicDrops.dropRate;
 
         bool rareLootDropped = false;
         bool epicLootDropped = false;
@@ -212,23 +212,23 @@ public class NewPresent : MonoBehaviour
         for (int i = 0; i < this.rewards.transform.childCount; i++)
         {
             // Range with int arguments excludes the upper bound, so this rolls 1 to 1000. A roll
-            // above _rareDropRate matches no branch and leaves that slot as it was.
-            _sort = UnityEngine.Random.Range(1, 1001);
-            Debug.Log("Randomize Drop (" + commonDrops.dropRate + " / " + _commonDropRate + " / " + _uncommonDropRate + " / " + _rareDropRate + "): " + _sort);
+            // above epicBound matches no branch and leaves that slot as it was.
+            roll = UnityEngine.Random.Range(1, 1001);
+            Debug.Log("Randomize Drop (" + commonDrops.dropRate + " / " + uncommonBound + " / " + rareBound + " / " + epicBound + "): " + roll);
 
-            if (_sort <= commonDrops.dropRate)
+            if (roll <= commonDrops.dropRate)
             {
                 Debug.Log ("Common Drop!");
                 this.rewards.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = commonDrops.color;
                 RandomizeRewards(commonDrops, this.rewards.transform.GetChild(i).gameObject, i);
             }
-            else if (_sort > commonDrops.dropRate && _sort <= _commonDropRate)
+            else if (roll > commonDrops.dropRate && roll <= uncommonBound)
             {
                 Debug.Log ("Uncommon Drop!");
                 this.rewards.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = uncommonDrops.color;
                 RandomizeRewards(uncommonDrops, this.rewards.transform.GetChild(i).gameObject, i);
             }
-            else if (_sort > _commonDropRate && _sort <= _uncommonDropRate)
+            else if (roll > uncommonBound && roll <= rareBound)
             {
                 Debug.Log ("Rare Drop!");
                 this.rewards.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = rareDrops.color;
@@ -238,7 +238,7 @@ public class NewPresent : MonoBehaviour
 
 
             }
-            else if (_sort > _uncommonDropRate && _sort <= _rareDropRate)
+            else if (roll > rareBound && roll <= epicBound)
             {
                 Debug.Log ("Epic Drop!");
                 this.rewards.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = epicDrops.color;
@@ -295,47 +295,47 @@ public class NewPresent : MonoBehaviour
 
     }
 
-    void RandomizeRewards(Drop dropRate, GameObject rewardGameObject, int index = -1)
+    void RandomizeRewards(Drop drop, GameObject rewardGameObject, int index = -1)
     {
         // Same cumulative scheme as the tiers. Coin, then photo, then outfit, then diamond,
         // against a 1 to 1000 roll. Rates summing to less than 1000 leave a band that gives
         // nothing.
-        ObscuredInt _commonRewardDrop = dropRate.coinDrop.rate + dropRate.photoDrop.rate;
-        ObscuredInt _uncommonRewardDrop = _commonRewardDrop + dropRate.outfitDrop;
-        ObscuredInt _rareRewardDrop = _uncommonRewardDrop + dropRate.diamondDrop.rate;
+        ObscuredInt photoBound = drop.coinDrop.rate + drop.photoDrop.rate;
+        ObscuredInt outfitBound = photoBound + drop.outfitDrop;
+        ObscuredInt diamondBound = outfitBound + drop.diamondDrop.rate;
 
         ObscuredInt reward = UnityEngine.Random.Range(1, 1001);
-        Debug.Log("Randomize Reward (" + dropRate.coinDrop.rate + " / " + _commonRewardDrop + " / " + _uncommonRewardDrop + " / " + _rareRewardDrop + "): " + reward);
+        Debug.Log("Randomize Reward (" + drop.coinDrop.rate + " / " + photoBound + " / " + outfitBound + " / " + diamondBound + "): " + reward);
 
-        if (reward <= dropRate.coinDrop.rate)
+        if (reward <= drop.coinDrop.rate)
         {
             Debug.Log ("Coin Drop!");
 
             // Only common and uncommon slots pass a real index. Rare and epic pass -1, but they
             // set minLootDropped first, so this branch is never reached for them.
-            if (!this.minLootDropped && this.minLootDroppedValue > dropRate.coinDrop.value)
+            if (!this.minLootDropped && this.minLootDroppedValue > drop.coinDrop.value)
             {
                 minLootDroppedIndex = index;
-                minLootDroppedValue = dropRate.coinDrop.value;
+                minLootDroppedValue = drop.coinDrop.value;
             }
 
-            CoinsDrop(rewardGameObject, dropRate.coinDrop.value);
+            CoinsDrop(rewardGameObject, drop.coinDrop.value);
         }
-        else if (reward > dropRate.coinDrop.rate && reward <= _commonRewardDrop)
+        else if (reward > drop.coinDrop.rate && reward <= photoBound)
         {
             Debug.Log ("Photo Drop!");
             this.minLootDropped = true;
-            PhotoDrop(rewardGameObject, dropRate.photoDrop.isGolden);
+            PhotoDrop(rewardGameObject, drop.photoDrop.isGolden);
         }
-        else if (reward > _commonRewardDrop && reward <= _uncommonRewardDrop)
+        else if (reward > photoBound && reward <= outfitBound)
         {
             Debug.Log ("Outfit Drop!");
             this.OutfitDrop(rewardGameObject);
         }
-        else if (reward > _uncommonRewardDrop && reward <= _rareRewardDrop)
+        else if (reward > outfitBound && reward <= diamondBound)
         {
             Debug.Log ("Diamond Drop!");
-            this.DiamondsDrop(rewardGameObject, dropRate.diamondDrop.value);
+            this.DiamondsDrop(rewardGameObject, drop.diamondDrop.value);
         }
     }
 
@@ -446,17 +446,17 @@ public class NewPresent : MonoBehaviour
     {
         // A zero-based index. The resource name and label add one, so id 4 loads "photo_005" and
         // shows "#05".
-        int _id = id == -1 ? UnityEngine.Random.Range(0, PlayerDataControll.instance.photos.Length) : id;
+        int photoId = id == -1 ? UnityEngine.Random.Range(0, PlayerDataControll.instance.photos.Length) : id;
 
         reward.transform.GetChild(1).GetComponent<Image>().sprite = this.photoSprite;
         reward.transform.GetChild(1).GetComponent<Image>().enabled = true;
         reward.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
         reward.transform.GetChild(1).GetChild(1).gameObject.SetActive(true);
-        reward.transform.GetChild(1).GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("photo_" + (_id + 1).ToString("000"));
-        reward.transform.GetChild(2).GetComponent<Text>().text = MultipleLanguageDatabase.database.photo + " #" + (_id + 1).ToString("00");
+        reward.transform.GetChild(1).GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("photo_" + (photoId + 1).ToString("000"));
+        reward.transform.GetChild(2).GetComponent<Text>().text = MultipleLanguageDatabase.database.photo + " #" + (photoId + 1).ToString("00");
         // The frame follows the photo's golden flag. Index 1 is the golden frame and index 0 is
         // the plain one.
-        if (PlayerDataControll.instance.goldenPhotos[_id])
+        if (PlayerDataControll.instance.goldenPhotos[photoId])
         {
             reward.transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<Image>().sprite = this.framePhotoSprite[1];
         }
@@ -466,9 +466,9 @@ public class NewPresent : MonoBehaviour
         }
         // A photo count of 0 means not owned. The first drop sets it to 1 and shows the "new"
         // badge. Repeats change nothing.
-        if (PlayerDataControll.instance.photos[_id] == 0)
+        if (PlayerDataControll.instance.photos[photoId] == 0)
         {
-            PlayerDataControll.instance.photos[_id] = 1;
+            PlayerDataControll.instance.photos[photoId] = 1;
             reward.transform.GetChild(3).gameObject.SetActive(true);
             reward.transform.GetChild(3).GetChild(0).gameObject.GetComponent<Text>().text = MultipleLanguageDatabase.database.newText;
         }
@@ -523,16 +523,16 @@ public class NewPresent : MonoBehaviour
     {
         // The random range starts at 1, so outfit 0 is never dropped. outfitUIResourcesPath is
         // indexed one lower than outfit and outfitNames.
-        int _id = id == -1 ? UnityEngine.Random.Range(1, PlayerDataControll.instance.outfit.Length) : id;
+        int outfitId = id == -1 ? UnityEngine.Random.Range(1, PlayerDataControll.instance.outfit.Length) : id;
 
         reward.transform.GetChild(1).GetComponent<Image>().enabled = false;
         reward.transform.GetChild(1).GetChild(0).gameObject.SetActive(true);
         reward.transform.GetChild(1).GetChild(1).gameObject.SetActive(false);
-        reward.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(string.Format("Animations/UIOutfit/{0}/{0}", StoreMenu.outfitUIResourcesPath[_id - 1]));
-        reward.transform.GetChild(2).GetComponent<Text>().text = MultipleLanguageDatabase.database.outfitNames[_id];
-        if (PlayerDataControll.instance.outfit[_id] == 0)
+        reward.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(string.Format("Animations/UIOutfit/{0}/{0}", StoreMenu.outfitUIResourcesPath[outfitId - 1]));
+        reward.transform.GetChild(2).GetComponent<Text>().text = MultipleLanguageDatabase.database.outfitNames[outfitId];
+        if (PlayerDataControll.instance.outfit[outfitId] == 0)
         {
-            PlayerDataControll.instance.outfit[_id] = 1;
+            PlayerDataControll.instance.outfit[outfitId] = 1;
             reward.transform.GetChild(3).gameObject.SetActive(true);
             reward.transform.GetChild(3).GetChild(0).gameObject.GetComponent<Text>().text = MultipleLanguageDatabase.database.newText;
         }
