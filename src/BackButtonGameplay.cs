@@ -36,30 +36,30 @@ public class BackButtonGameplay : MonoBehaviour
 				if (NewPresent.instance.presentType == NewPresent.PresentsTypes.PRESENT)
 				{
 					NewPresent.instance.gameObject.GetComponent<Animator>().SetTrigger("Hide");
-					SoundManager.instance.PlaySoundFX(1);
+					SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 				}
 			}
 			else if (AlertWindow.instance != null && AlertWindow.instance.isActiveAndEnabled)
 			{
 				AlertWindow.instance.gameObject.GetComponent<Animator>().SetTrigger("AlertWindowClose");
-				SoundManager.instance.PlaySoundFX(1);
+				SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 			}
 			else if (StoreMenu.instance != null && StoreMenu.instance.isActiveAndEnabled)
 			{
 				if (OutfitModal.instance != null && OutfitModal.instance.isActiveAndEnabled)
 				{
 					OutfitModal.instance.gameObject.GetComponent<Animator>().SetTrigger("ModalOut");
-					SoundManager.instance.PlaySoundFX(1);
+					SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 				}
 				else if (IAPModal.instance != null && IAPModal.instance.isActiveAndEnabled)
 				{
 					IAPModal.instance.gameObject.GetComponent<Animator>().SetTrigger("Hide");
-					SoundManager.instance.PlaySoundFX(1);
+					SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 				}
 				else
 				{
 					GameOverMenu.instance.GetComponent<Animator>().SetTrigger("Hide");
-					SoundManager.instance.PlaySoundFX(1);
+					SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 				}
 			}
 			else
@@ -70,7 +70,7 @@ public class BackButtonGameplay : MonoBehaviour
 		else if (PauseGameMenu.instance != null && PauseGameMenu.instance.isActiveAndEnabled)
 		{
 			PauseGameMenu.instance.ResumeGameButton();
-			SoundManager.instance.PlaySoundFX(1);
+			SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 		}
 		else
 		{

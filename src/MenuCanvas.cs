@@ -67,7 +67,7 @@ public class MenuCanvas : MonoBehaviour {
 										anim.SetTrigger("Hide");
 									}
 
-									SoundManager.instance.PlaySoundFX(1);
+									SoundManager.instance.PlaySoundFX(SoundManager.FXClipsType.HUD_HIDE);
 
 								}
 							}
