@@ -96,7 +96,7 @@ public class GameOverMenu : MonoBehaviour
     private void Start()
     {
         instance = this;
-        this.animator = base.gameObject.GetComponent<Animator>();
+        this.animator = gameObject.GetComponent<Animator>();
         this.scoreTitle.text = MultipleLanguageDatabase.database.score;
         this.achievementsText.text = MultipleLanguageDatabase.database.achievements;
         this.storeTitle.text = MultipleLanguageDatabase.database.outfit;

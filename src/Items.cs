@@ -17,7 +17,7 @@ public class Items : MonoBehaviour {
 	public float length;
 
 	void Start() {
-		hasCoin = UnityEngine.Random.Range(0, 2) == 0 ? true : false;
+		hasCoin = UnityEngine.Random.Range(0, 2) == 0;
 
 		foreach (Transform child in transform) {
 			// Colliders are found by the child names "Jump" and "Bottom"; renaming those children

@@ -18,7 +18,7 @@ public class OptionsCollapse : MonoBehaviour {
 	public void EnableMoreGamesButton(int enable){
 		// With no MoreGames instance the button keeps whatever active state it had.
 		if(MoreGames.instance != null){
-			bool active = enable == 0 ? false : true;
+			bool active = enable != 0;
 			// The button is shown only when the promotion is ready, even when 1 is passed.
 			if(MoreGames.instance.IsReady()){			
 				moreGamesButton.gameObject.SetActive (active);
