@@ -66,19 +66,14 @@ public class GameOverMenu : MonoBehaviour
     /// </summary>
     private float time = 5f;
 
-	//Obscured
     private ObscuredBool rewardAdIsDiamond = false;
 
-	//Obscured
     private ObscuredInt coinReviveCost = 500;
 
-	//Obscured
     private ObscuredInt coinReviveCostMultiplier = 3;
 
-	//Obscured
     public ObscuredInt reviveCount = 0;
 
-	//Obscured
     [HideInInspector]
     public ObscuredBool rewardReviveEnabled = true;
 
@@ -165,10 +160,10 @@ public class GameOverMenu : MonoBehaviour
         }
         if (this.reviveCount != 0)
         {
-            this.coinReviveCost = this.coinReviveCost * this.coinReviveCostMultiplier; //Obscured
+            this.coinReviveCost = this.coinReviveCost * this.coinReviveCostMultiplier;
         }
-        this.reviveCoinText.text = this.coinReviveCost.ToString(); //Obscured
-        if (PlayerDataControll.instance.coins >= this.coinReviveCost) //Obscured
+        this.reviveCoinText.text = this.coinReviveCost.ToString();
+        if (PlayerDataControll.instance.coins >= this.coinReviveCost)
         {
             this.reviveCoinButton.sprite = this.reviveCoinButtonSprites[0];
             this.reviveCoinButton.GetComponent<Button>().enabled = true;
